@@ -1,0 +1,23 @@
+using Newtonsoft.Json;
+using OmmBase.Interfaces;
+using OmmBase.Models;
+using OmmModels.Models.Customized;
+using OmmModels.Models.Omm;
+using System.Threading.Tasks;
+
+namespace OmmBase.BaseServices
+{
+    public class AddPortfolio : IRestfulServiceOmmGateway<Portfolio, Portfolio>
+    {
+        private readonly string _servicePath = "addPortfolio/";
+
+        public async ValueTask<RestfulResponseMsg<Portfolio>> GetRestfulContentAsync(Portfolio requestItem)
+        {
+            string url = RestfulUtils.GetPath(_servicePath);
+            RestfulService service = new RestfulService();
+            string response = await service.GetPostResponseAsync(url, requestItem, true, true);
+            RestfulResponseMsg<Portfolio> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<Portfolio>>(response);
+            return finalObj;
+        }
+    }
+}

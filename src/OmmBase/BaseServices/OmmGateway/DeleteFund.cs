@@ -1,0 +1,23 @@
+using Newtonsoft.Json;
+using OmmBase.Interfaces;
+using OmmBase.Models;
+using OmmModels.Models.Customized;
+using OmmModels.Models.Omm;
+using System.Threading.Tasks;
+
+namespace OmmBase.BaseServices
+{
+    public class DeleteFund : IRestfulServiceOmmGateway<DeleteFundRequest, FundProduct>
+    {
+        private readonly string _servicePath = "deleteFund/";
+
+        public async ValueTask<RestfulResponseMsg<FundProduct>> GetRestfulContentAsync(DeleteFundRequest requestItem)
+        {
+            string url = RestfulUtils.GetPath(_servicePath);
+            RestfulService service = new RestfulService();
+            string response = await service.GetPostResponseAsync(url, requestItem, true, true);
+            RestfulResponseMsg<FundProduct> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<FundProduct>>(response);
+            return finalObj;
+        }
+    }
+}

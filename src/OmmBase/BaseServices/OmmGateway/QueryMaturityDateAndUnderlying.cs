@@ -1,0 +1,24 @@
+using Newtonsoft.Json;
+using OmmBase.Interfaces;
+using OmmBase.Models;
+using OmmModels.Models.Customized;
+using OmmModels.Models.Omm;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace OmmBase.BaseServices
+{
+    public class QueryMaturityDateAndUnderlying : IRestfulServiceOmmGateway<QueryMaturityDateAndUnderlyingRequest, List<MaturityDateAndUnderlying>>
+    {
+        private readonly string _servicePath = "queryMaturityDateAndUnderlying/";
+
+        public async ValueTask<RestfulResponseMsg<List<MaturityDateAndUnderlying>>> GetRestfulContentAsync(QueryMaturityDateAndUnderlyingRequest requestItem)
+        {
+            string url = RestfulUtils.GetPath(_servicePath);
+            RestfulService service = new RestfulService();
+            string response = await service.GetPostResponseAsync(url, requestItem, true, true);
+            RestfulResponseMsg<List<MaturityDateAndUnderlying>> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<List<MaturityDateAndUnderlying>>>(response);
+            return finalObj;
+        }
+    }
+}

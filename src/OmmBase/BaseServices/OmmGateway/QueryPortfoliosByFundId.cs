@@ -1,0 +1,24 @@
+using Newtonsoft.Json;
+using OmmBase.Interfaces;
+using OmmBase.Models;
+using OmmModels.Models.Customized;
+using OmmModels.Models.Omm;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace OmmBase.BaseServices
+{
+    public class QueryPortfoliosByFundId : IRestfulServiceOmmGateway<QueryPortfoliosByFundIdRequest, List<Portfolio>>
+    {
+        private readonly string _servicePath = "queryPortfoliosByFundId/";
+
+        public async ValueTask<RestfulResponseMsg<List<Portfolio>>> GetRestfulContentAsync(QueryPortfoliosByFundIdRequest requestItem)
+        {
+            string url = RestfulUtils.GetPath(_servicePath);
+            RestfulService service = new RestfulService();
+            string response = await service.GetPostResponseAsync(url, requestItem, true, true);
+            RestfulResponseMsg<List<Portfolio>> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<List<Portfolio>>>(response);
+            return finalObj;
+        }
+    }
+}

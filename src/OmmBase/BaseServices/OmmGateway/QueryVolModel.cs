@@ -1,0 +1,23 @@
+using Newtonsoft.Json;
+using OmmBase.Interfaces;
+using OmmBase.Models;
+using OmmModels.Models.Customized;
+using OmmModels.Models.CustomizedFromJava;
+using System.Threading.Tasks;
+
+namespace OmmBase.BaseServices
+{
+    public class QueryVolModel : IRestfulServiceOmmGateway<QueryVolModelRequest, VolModel>
+    {
+        private readonly string _servicePath = "queryVolModel/";
+
+        public async ValueTask<RestfulResponseMsg<VolModel>> GetRestfulContentAsync(QueryVolModelRequest requestItem)
+        {
+            string url = RestfulUtils.GetPath(_servicePath);
+            RestfulService service = new RestfulService();
+            string response = await service.GetPostResponseAsync(url, requestItem, true, true);
+            RestfulResponseMsg<VolModel> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<VolModel>>(response);
+            return finalObj;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Newtonsoft.Json;
+using OmmBase.Interfaces;
+using OmmBase.Models;
+using OmmModels.Models.Omm;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace OmmBase.BaseServices
+{
+    public class UpsertPortfolioDefaultAccounts : IRestfulServiceOmmGateway<List<PortfolioDefaultAccount>, List<PortfolioDefaultAccount>>
+    {
+        private readonly string _servicePath = "upsertPortfolioDefaultAccounts/";
+
+        public async ValueTask<RestfulResponseMsg<List<PortfolioDefaultAccount>>> GetRestfulContentAsync(List<PortfolioDefaultAccount> requestItem)
+        {
+            string url = RestfulUtils.GetPath(_servicePath);
+            RestfulService service = new RestfulService();
+            string response = await service.GetPostResponseAsync(url, requestItem, true, true);
+            RestfulResponseMsg<List<PortfolioDefaultAccount>> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<List<PortfolioDefaultAccount>>>(response);
+            return finalObj;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace OmmBase.Interfaces
+{
+    public interface IEnvs
+    {
+        string GetPath(string servicePath);
+        string GetRootPath(string servicePath);
+    }
+}

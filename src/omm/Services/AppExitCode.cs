@@ -1,0 +1,8 @@
+namespace OmmBase.Services
+{
+    enum AppExitCode
+    {
+        QueueLimitationError = -2
+
+    }
+}
