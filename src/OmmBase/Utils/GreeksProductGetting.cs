@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 
-using MB.Utility.RangesCreationAndEvaluation;
 using NLog;
 using OmmModels.Models.Customized;
 using QLNet;

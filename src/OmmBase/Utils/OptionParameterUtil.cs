@@ -9,7 +9,7 @@ using OmmModels.Models;
 using OmmModels.Models.Customized;
 using OmmModels.Models.CustomizedFromJava;
 using OmmModels.Models.Omm;
-using OmmProtocol;
+using static OmmBase.OmmProtocol;
 
 namespace OmmBase.Utils
 {

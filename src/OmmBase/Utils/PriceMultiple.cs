@@ -1,5 +1,5 @@
 using OmmModels.Models.Customized;
-using OmmProtocol;
+using static OmmBase.OmmProtocol;
 
 namespace OmmBase.Utils
 {

@@ -1,4 +1,3 @@
-using OmmBase.Args;
 using OmmBase.Interfaces;
 using OmmModels;
 

@@ -4,7 +4,7 @@ using OmmModels.Models;
 using OmmModels.Models.Customized;
 using OmmModels.Models.CustomizedFromJava;
 using OmmModels.Models.Omm;
-using OmmProtocol;
+using static OmmBase.OmmProtocol;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

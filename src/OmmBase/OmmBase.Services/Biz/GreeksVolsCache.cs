@@ -292,7 +292,7 @@ namespace OmmBase.RunningEnv
 
         private static void OnMarketGreeksUpdate(PriceAndGreeks result)
         {
-            if (result.ErrorCode == GreeksResultErrorCode.NoErrors || result.ErrorCode != GreeksResultErrorCode.NoErrors)
+            if (result.ErrorCode == GreeksResultErrorCode.NoError || result.ErrorCode != GreeksResultErrorCode.NoError)
             {
                 MarketGreeks.AddOrUpdate(result.ProductId, result, (s, greeks) => result);
                 MarketVols.AddOrUpdate(result.ProductId, result.Vol, (_, _) => result.Vol);
@@ -307,7 +307,7 @@ namespace OmmBase.RunningEnv
 
         private static void OnPositionGreeksUpdate(PriceAndGreeks result)
         {
-            if (result.ErrorCode == GreeksResultErrorCode.NoErrors || result.ErrorCode != GreeksResultErrorCode.NoErrors)
+            if (result.ErrorCode == GreeksResultErrorCode.NoError || result.ErrorCode != GreeksResultErrorCode.NoError)
                 PositionGreeks.AddOrUpdate(result.ProductId, result, (s, greeks) => result);
             else
             {
@@ -318,7 +318,7 @@ namespace OmmBase.RunningEnv
 
         private static void OnTradeGreeksUpdate(PriceAndGreeks result)
         {
-            if (result.ErrorCode == GreeksResultErrorCode.NoErrors || result.ErrorCode != GreeksResultErrorCode.NoErrors)
+            if (result.ErrorCode == GreeksResultErrorCode.NoError || result.ErrorCode != GreeksResultErrorCode.NoError)
                 TradeGreeks.AddOrUpdate(result.ProductId, result, (s, greeks) => result);
             else
             {

@@ -6,7 +6,7 @@ using NLog;
 using OmmBase.BaseServices;
 using OmmBase.Models;
 using OmmBase.RunningEnv;
-using OmmProtocol;
+using static OmmBase.OmmProtocol;
 using KaitaiStruct = Kaitai.KaitaiStruct;
 
 namespace OmmBase.Services.Business

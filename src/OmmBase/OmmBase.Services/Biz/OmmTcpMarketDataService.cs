@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using NLog;
 using OmmBase.BaseServices;
 using OmmBase.RunningEnv;
-using OmmProtocol;
+using static OmmBase.OmmProtocol;
 
 namespace OmmBase.Services.Business
 {

@@ -222,7 +222,7 @@ namespace OmmBase.Utils
             var priceQuote = MarketDataCache.QuoteCache[productGroupOptParam.PricingProduct];
 
             //Get product price
-            var finalPrice = OptionParameterUtil.GetPriceFromPricingType(priceQuote, (PricingType) productGroupOptParam.PricingType, productGroupOptParam.Weight);
+            var finalPrice = OptionParameterUtil.GetPriceFromPricingType(priceQuote, (PricingType) productGroupOptParam.PricingType, productGroupOptParam.Weight, productGroupOptParam.Multiplier);
 
             //Filter the ATM way
             symbols = symbols.Where(c =>

@@ -248,7 +248,7 @@ namespace OmmBase.BaseServices
 
             if (item.MessageBody == null)
             {
-                if (item.MessageType != (byte) OmmProtocol.MessageTypeEnum.Heartbeat)
+                if (item.MessageType != (byte) OmmProtocol.MessageTypeEnum.HeartBeat)
                 {
                     _log.Fatal("MESSAGE WITH NULL BODY FOUND!");
                     _log.Fatal(JsonConvert.SerializeObject(item) ?? "");
@@ -273,7 +273,7 @@ namespace OmmBase.BaseServices
                 var deserialization =
                     new OmmProtocol(new KaitaiStream(incomingBytes));
                 if (deserialization.MessageBody == null)
-                    if (deserialization.MessageType != (byte) OmmProtocol.MessageTypeEnum.Heartbeat)
+                    if (deserialization.MessageType != (byte) OmmProtocol.MessageTypeEnum.HeartBeat)
                     {
                         _log.Fatal($"Unknown message type: {deserialization.MessageType}");
                         _log.Fatal("Ignoring...");
@@ -298,8 +298,8 @@ namespace OmmBase.BaseServices
             if (!LogsEnable.TcpPackets) return false;
             return deserialization.MessageType switch
             {
-                (byte) OmmProtocol.MessageTypeEnum.MarketDataQuote => LogsEnable.MarketDataQuote,
-                (byte) OmmProtocol.MessageTypeEnum.MarketDataTopOfBook => LogsEnable.MarketDataTopOfBook,
+                (byte) OmmProtocol.MessageTypeEnum.MdsMsgTypeMarketQuote => LogsEnable.MarketDataQuote,
+                (byte) OmmProtocol.MessageTypeEnum.MdsMsgTypeTopOfBook => LogsEnable.MarketDataTopOfBook,
                 _ => true
             };
         }
