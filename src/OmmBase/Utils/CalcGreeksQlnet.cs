@@ -47,7 +47,8 @@ namespace OmmBase.Utils
 
                     if (greeksOutputType.HasFlag(GreeksOutputType.Vol))
                     {
-                        result.Vol = option.impliedVolatility(optionPrice, process, 1.0e-6, 500, 1.0e-4, 4.0);
+                        // solved on the option's own engine, so that the vol gives back the option price
+                        result.Vol = new Brent().solve(new PriceAtVol(option, volQuote, optionPrice), 1.0e-7, volQuote.value(), 0.01, 4.0);
                         volQuote.setValue(result.Vol);
                     }
 
@@ -75,6 +76,26 @@ namespace OmmBase.Utils
             }
 
             return result;
+        }
+
+        private class PriceAtVol : ISolver1d
+        {
+            private readonly Instrument _option;
+            private readonly SimpleQuote _volQuote;
+            private readonly double _targetPrice;
+
+            public PriceAtVol(Instrument option, SimpleQuote volQuote, double targetPrice)
+            {
+                _option = option;
+                _volQuote = volQuote;
+                _targetPrice = targetPrice;
+            }
+
+            public override double value(double v)
+            {
+                _volQuote.setValue(v);
+                return _option.NPV() - _targetPrice;
+            }
         }
 
         private static double Greek(Func<double> fromEngine, Func<double> byFiniteDifference)
