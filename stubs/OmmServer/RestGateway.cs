@@ -249,7 +249,8 @@ namespace OmmServer
                     response = new RestfulResponseMsg<object> {Success = false, ErrorCode = 1, ErrorMsg = e.Message};
                 }
 
-                var bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(response));
+                // no null model is written, so that a failure leaves the client's model at its default (0 for counts)
+                var bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(response, new JsonSerializerSettings {NullValueHandling = NullValueHandling.Ignore}));
                 context.Response.ContentType = "application/json";
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();

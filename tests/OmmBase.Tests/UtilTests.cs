@@ -24,12 +24,19 @@ namespace OmmBase.Tests
         [Fact]
         public void RestfulPathsFollowTheServerSettings()
         {
+            var (address, prefix) = (ServerAddrEnvs.RestfulServerAddr, ServerAddrEnvs.RestfulPrefix);
             ServerAddrEnvs.RestfulAddrPrefix = "http://";
             ServerAddrEnvs.RestfulServerAddr = new ServerIpAndPort {IpAddress = "127.0.0.1", Port = 18080};
-            ServerAddrEnvs.RestfulPrefix = "omm";
-
-            Assert.Equal("http://127.0.0.1:18080/omm/addFund/", RestfulUtils.GetPath("addFund/"));
-            Assert.Equal("http://127.0.0.1:18080/fit/", RestfulUtils.GetRootPath("fit/"));
+            ServerAddrEnvs.RestfulPrefix = "gateway";
+            try
+            {
+                Assert.Equal("http://127.0.0.1:18080/gateway/addFund/", RestfulUtils.GetPath("addFund/"));
+                Assert.Equal("http://127.0.0.1:18080/fit/", RestfulUtils.GetRootPath("fit/"));
+            }
+            finally
+            {
+                (ServerAddrEnvs.RestfulServerAddr, ServerAddrEnvs.RestfulPrefix) = (address, prefix);
+            }
         }
 
         [Fact]
