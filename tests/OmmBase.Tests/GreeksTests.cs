@@ -13,6 +13,11 @@ namespace OmmBase.Tests
         {
             TestData.LoadGroup("GEU", "GEU2", 0);
             TestData.LoadGroup("GAM", "GAM2", 1, pricingModel: 1);
+        }
+
+        public GreeksTests()
+        {
+            // set for each test: the fake market data engine may have quoted them since
             MarketDataCache.AddOrUpdate(TestData.Quote("GEU2", 3999, 4001));
             MarketDataCache.AddOrUpdate(TestData.Quote("GAM2", 3999, 4001));
         }

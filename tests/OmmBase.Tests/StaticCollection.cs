@@ -1,12 +1,8 @@
 using System;
 using System.Diagnostics;
-using System.Linq;
 using System.Threading.Tasks;
-using OmmBase.BaseServices;
 using OmmBase.RunningEnv;
 using OmmBase.Services.Business;
-using OmmBase.Utils;
-using OmmModels.Models.Omm;
 using OmmServer;
 using Xunit;
 
@@ -42,30 +38,11 @@ namespace OmmBase.Tests
                 Assert.True(await MyAccount.Instance.LoginAsync(Group, User, Password));
         }
 
-        /// <summary>Reference data, option underlyings and option parameters loaded as the library's caller loads them.</summary>
+        /// <summary>Static data loaded as the example client, the library's caller, loads it.</summary>
         public async Task LoadStaticDataAsync()
         {
             await LoginAsync();
-            var groupId = (int) MyAccount.Instance.AccountLogonResponse.GroupId;
-            var refData = (await new QueryRefData().GetRestfulContentAsync(new QueryRefDataRequest {groupId = groupId})).Model;
-            StaticData.LastDayInt = refData.Max(c => c.tradeDate);
-            StaticData.RefData[StaticData.LastDayInt] = refData.Where(c => c.tradeDate == StaticData.LastDayInt).ToList();
-            foreach (var item in StaticData.LastRefData) StaticData.LastRefDataDict[item.productId] = item;
-            var underlyings = (await new QueryOptionUnderlyings().GetRestfulContentAsync(new QueryOptionUnderlyingsRequest {groupId = groupId, tradeDate = StaticData.LastDayInt})).Model;
-            StaticData.Underlyings[StaticData.LastDayInt] = underlyings;
-            var optionParameter = (await new QueryOptionParameterByGroupId().GetRestfulContentAsync(new OmmModels.Models.Customized.QueryOptionParameterByGroupIdRequest {groupId = groupId})).Model;
-            foreach (var productGroup in StaticData.LastProductGroup)
-            {
-                foreach (var underlying in productGroup.underlyings)
-                {
-                    StaticData.OptionUnderlyingMapping[underlying] = productGroup.productGroupName;
-                    LocalUserData.OptionParameters[underlying] = optionParameter;
-                }
-
-                OptionParameterUtil.UpdateDetail(productGroup.productGroupName, productGroup.underlyings, optionParameter);
-            }
-
-            OptionParameterUtil.IsInited = true;
+            await OmmExample.ExampleClient.LoadStaticDataAsync();
         }
 
         public static async Task WaitFor(Func<bool> condition, int seconds = 20)

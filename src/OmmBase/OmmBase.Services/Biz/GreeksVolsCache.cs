@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using NLog;
 using OmmBase.Models;
@@ -332,7 +333,10 @@ namespace OmmBase.RunningEnv
         {
             var detail = OptionParameterUtil.GetUnderlyingByProductGroupNameAndMaturity(productGroup, maturity);
             if (detail == null) return (null, null);
-            return (null, null);
+            var symbols = OptionParameterUtil.GetProductGroupNameWithMaturity(productGroup, maturity);
+            if (symbols == null) return (null, null);
+            return (symbols.Select(c => StaticData.LastRefDataDict.TryGetValue(c, out var refData) ? refData : null).ToList(),
+                symbols.Select(c => MarketGreeks.TryGetValue(c, out var greeks) ? greeks : null).ToList());
         }
     }
 }
