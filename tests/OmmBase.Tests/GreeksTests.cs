@@ -13,6 +13,7 @@ namespace OmmBase.Tests
         {
             TestData.LoadGroup("GEU", "GEU2", 0);
             TestData.LoadGroup("GAM", "GAM2", 1, pricingModel: 1);
+            TestData.LoadGroup("GBW", "GBW2", 1);
         }
 
         public GreeksTests()
@@ -20,11 +21,13 @@ namespace OmmBase.Tests
             // set for each test: the fake market data engine may have quoted them since
             MarketDataCache.AddOrUpdate(TestData.Quote("GEU2", 3999, 4001));
             MarketDataCache.AddOrUpdate(TestData.Quote("GAM2", 3999, 4001));
+            MarketDataCache.AddOrUpdate(TestData.Quote("GBW2", 3999, 4001));
         }
 
         [Theory]
         [InlineData("GEU2", 'C', 4200)]
         [InlineData("GAM2", 'P', 4400)]
+        [InlineData("GBW2", 'P', 4200)]
         public void ImpliedVolRecoversTheVolThatPricedTheOption(string future, char callOrPut, double strike)
         {
             var productId = TestData.Option(future, callOrPut, strike);
@@ -35,7 +38,7 @@ namespace OmmBase.Tests
             Assert.True(GreeksResultErrorCode.NoError == result.ErrorCode, result.ErrorDetail);
             Assert.Equal(0.25, result.Vol, 3);
             Assert.Equal(price, result.Price, 2);
-            Assert.Equal((productId, "GEU2" == future ? "GEU" : "GAM", TestData.Maturity, strike), (result.ProductId, result.ProductGroupName, result.Maturity, result.Strike));
+            Assert.Equal((productId, future[..3], TestData.Maturity, strike), (result.ProductId, result.ProductGroupName, result.Maturity, result.Strike));
         }
 
         [Fact]
@@ -51,6 +54,11 @@ namespace OmmBase.Tests
             Assert.Equal(GreeksResultErrorCode.NoError, americanPut.ErrorCode);
             Assert.InRange(americanPut.Delta, -1.0, 0.0);
             Assert.True(americanPut.Gamma > 0 && americanPut.Vega > 0 && americanPut.Rho < 0);
+
+            var approximated = GreeksVolsCache.CalcGreeks(TestData.Quote(TestData.Option("GBW2", 'P', 4000), 0, 0), 0.2, GreeksOutputType.Greeks);
+            Assert.True(GreeksResultErrorCode.NoError == approximated.ErrorCode, approximated.ErrorDetail);
+            Assert.InRange(approximated.Price, americanPut.Price * 0.98, americanPut.Price * 1.02);
+            Assert.InRange(approximated.Delta, -1.0, 0.0);
         }
 
         [Fact]

@@ -55,10 +55,10 @@ namespace OmmBase.Utils
                     result.Price = option.NPV();
                     if (greeksOutputType == GreeksOutputType.Price) return result;
 
-                    result.Delta = Greek(option.delta, () => Bump(option, spotQuote, underlyingPrice * 1.0e-4) / (2 * underlyingPrice * 1.0e-4));
-                    result.Gamma = Greek(option.gamma, () => SecondBump(option, spotQuote, underlyingPrice * 1.0e-3));
-                    result.Vega = Greek(option.vega, () => Bump(option, volQuote, 1.0e-4) / 2.0e-4);
-                    result.Rho = Greek(option.rho, () => Bump(option, rateQuote, 1.0e-4) / 2.0e-4);
+                    result.Delta = Greek(option.delta, () => FirstDerivative(option, spotQuote, underlyingPrice * 1.0e-4));
+                    result.Gamma = Greek(option.gamma, () => SecondDerivative(option, spotQuote, underlyingPrice * 1.0e-3));
+                    result.Vega = Greek(option.vega, () => FirstDerivative(option, volQuote, 1.0e-4));
+                    result.Rho = Greek(option.rho, () => FirstDerivative(option, rateQuote, 1.0e-4));
                     result.Theta = Greek(option.theta, () =>
                     {
                         var nextDay = evaluationDate + 1;
@@ -110,8 +110,8 @@ namespace OmmBase.Utils
             }
         }
 
-        // price(x + h) - price(x - h)
-        private static double Bump(Instrument option, SimpleQuote quote, double h)
+        // the prices with the quote at x + h and at x - h
+        private static (double up, double down) Bump(Instrument option, SimpleQuote quote, double h)
         {
             var x = quote.value();
             quote.setValue(x + h);
@@ -119,18 +119,19 @@ namespace OmmBase.Utils
             quote.setValue(x - h);
             var down = option.NPV();
             quote.setValue(x);
-            return up - down;
+            return (up, down);
         }
 
-        private static double SecondBump(Instrument option, SimpleQuote quote, double h)
+        private static double FirstDerivative(Instrument option, SimpleQuote quote, double h)
         {
-            var x = quote.value();
+            var (up, down) = Bump(option, quote, h);
+            return (up - down) / (2 * h);
+        }
+
+        private static double SecondDerivative(Instrument option, SimpleQuote quote, double h)
+        {
             var mid = option.NPV();
-            quote.setValue(x + h);
-            var up = option.NPV();
-            quote.setValue(x - h);
-            var down = option.NPV();
-            quote.setValue(x);
+            var (up, down) = Bump(option, quote, h);
             return (up - 2 * mid + down) / (h * h);
         }
 
