@@ -57,13 +57,24 @@ namespace OmmBase.Tests
         {
             await _fixture.LoginAsync();
             TradingAccountLogonResponse response = null;
-            void OnMessage(object sender, BaseServices.TcpRecvEventArgs e) => response ??= e.OmmProtocol.MessageBody as TradingAccountLogonResponse;
+            var responses = 0;
+            void OnMessage(object sender, BaseServices.TcpRecvEventArgs e)
+            {
+                if (e.OmmProtocol.MessageBody is not TradingAccountLogonResponse answer) return;
+                response = answer;
+                responses++;
+            }
+
             OmmTcpCommService.Instance.MessageArrived += OnMessage;
             try
             {
                 Assert.Throws<ArgumentException>(() => OmmTcpCommService.Instance.LoginTradingAccount("acc1", "", "b1", AcctIdSourceEnum.Simulator));
                 OmmTcpCommService.Instance.LoginTradingAccount("acc1", "pw", "b1", AcctIdSourceEnum.Ctp);
-                await StubServerFixture.WaitFor(() => response != null);
+                await StubServerFixture.WaitFor(() => responses == 1);
+
+                // a new connection logs the trading account on again
+                Assert.True(await MyAccount.Instance.LoginAsync(StubServerFixture.Group, StubServerFixture.User, StubServerFixture.Password));
+                await StubServerFixture.WaitFor(() => responses == 2);
             }
             finally
             {

@@ -106,6 +106,7 @@ namespace OmmBase.Services.Business
                 Password = password
             };
             Debug.Print("Sending tradingAccount username: " + tradingAccountLogon.LocalAccount);
+            _lastTradingAccountLogon = tradingAccountLogon;
             Instance.Send<TradingAccountLogon>(tradingAccountLogon);
             return tradingAccountLogon;
         }
