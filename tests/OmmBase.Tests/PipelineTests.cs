@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using NLog;
@@ -32,16 +33,24 @@ namespace OmmBase.Tests
         {
             TestData.LoadGroup("GTK", "GTK2", 0);
             MarketDataCache.AddOrUpdate(TestData.Quote("GTK2", 4000, 4000));
+            GreeksVolsCache.TradeVols["GTK2-C-4400"] = GreeksVolsCache.PositionVols["GTK2-C-4400"] = 0.3;
             foreach (var strike in TestData.Strikes)
             foreach (var callOrPut in new[] {'C', 'P'})
             {
                 var option = TestData.Option("GTK2", callOrPut, strike);
+                if (option == "GTK2-C-3600") continue; // an option with no quote yet does not stop the others
                 var price = GreeksVolsCache.CalcGreeks(TestData.Quote(option, 0, 0), 0.3, GreeksOutputType.Price).Price;
                 MarketDataCache.AddOrUpdate(TestData.Quote(option, price, price));
             }
 
-            PriceAndGreeks updated = null;
-            void OnGreeks(object sender, GreeksUpdateArgs e) => updated ??= e.GreeksType == GreeksType.Market && e.PriceAndGreeks.ProductId == "GTK2-C-4400" ? e.PriceAndGreeks : null;
+            PriceAndGreeks updated = null, failed = null;
+            void OnGreeks(object sender, GreeksUpdateArgs e)
+            {
+                if (e.PriceAndGreeks.ProductId != "GTK2-C-4400") return;
+                updated ??= e.GreeksType == GreeksType.Market ? e.PriceAndGreeks : null;
+                failed ??= e.GreeksType == GreeksType.Position && e.PriceAndGreeks.ErrorCode != GreeksResultErrorCode.NoError ? e.PriceAndGreeks : null;
+            }
+
             OmmMessageBusService.Instance.GreeksUpdated += OnGreeks;
             try
             {
@@ -52,22 +61,35 @@ namespace OmmBase.Tests
                     OmmMessageBusService.Instance.InsertMessage(QuoteMessage("GTK2", 3999, 4001));
                     await Task.Delay(500);
                 }
+
+                Assert.NotNull(updated);
+                Assert.Equal(0.3, updated.Vol, 3);
+                Assert.Equal(0.3, GreeksVolsCache.MarketGreeks["GTK2-C-4400"].Vol, 3);
+                Assert.Equal(0.3, GreeksVolsCache.MarketVols["GTK2-P-3600"], 3);
+                Assert.True(GreeksVolsCache.TradeGreeks.ContainsKey("GTK2-C-4400") && GreeksVolsCache.PositionGreeks.ContainsKey("GTK2-C-4400"));
+
+                // a failed calculation removes what was cached instead of overwriting it
+                OptionParameterUtil.GetProductGroupOptParamByProductGroupNameAndMaturity("GTK", TestData.Maturity).Multiplier = 0;
+                OmmMessageBusService.Instance.InsertMessage(QuoteMessage("GTK2", 3999, 4001));
+                await StubServerFixture.WaitFor(() => failed != null);
             }
             finally
             {
                 OmmMessageBusService.Instance.GreeksUpdated -= OnGreeks;
             }
 
-            Assert.NotNull(updated);
-            Assert.Equal(0.3, updated.Vol, 3);
-            Assert.Equal(0.3, GreeksVolsCache.MarketGreeks["GTK2-C-4400"].Vol, 3);
-            Assert.Equal(0.3, GreeksVolsCache.MarketVols["GTK2-P-3600"], 3);
+            Assert.Equal(GreeksResultErrorCode.MultiplierError, failed.ErrorCode);
+            Assert.False(GreeksVolsCache.MarketGreeks.ContainsKey("GTK2-C-4400") || GreeksVolsCache.MarketVols.ContainsKey("GTK2-C-4400"));
+            Assert.False(GreeksVolsCache.TradeGreeks.ContainsKey("GTK2-C-4400") || GreeksVolsCache.PositionGreeks.ContainsKey("GTK2-C-4400"));
         }
 
         [Fact]
         public void UnderlyingGreeksOfAGroupAndMaturity()
         {
-            TestData.LoadGroup("GUG", "GUG2", 0);
+            var optionParameter = TestData.LoadGroup("GUG", "GUG2", 0);
+            // parameters read again, as on a refresh, list each option once
+            OptionParameterUtil.UpdateDetail("GUG", new List<string> {"GUG2"}, optionParameter);
+            Assert.Equal(10, OptionParameterUtil.GetSymbolsNeedToBeCalcByPricingUnderlying("GUG2").Count);
             MarketDataCache.AddOrUpdate(TestData.Quote("GUG2", 3999, 4001));
             GreeksVolsCache.MarketGreeks["GUG2-P-3800"] = GreeksVolsCache.CalcGreeks(TestData.Quote("GUG2-P-3800", 0, 0), 0.2, GreeksOutputType.Greeks);
 

@@ -255,7 +255,7 @@ namespace OmmBase.RunningEnv
         {
             foreach (var symbol in symbols)
             {
-                if (!MarketDataCache.QuoteCache.ContainsKey(symbol)) return;
+                if (!MarketDataCache.QuoteCache.ContainsKey(symbol)) continue;
                 var quote = MarketDataCache.QuoteCache[symbol];
                 CalcAndUpdateMarket(quote);
                 CalcAndUpdateTrade(quote);
@@ -293,7 +293,7 @@ namespace OmmBase.RunningEnv
 
         private static void OnMarketGreeksUpdate(PriceAndGreeks result)
         {
-            if (result.ErrorCode == GreeksResultErrorCode.NoError || result.ErrorCode != GreeksResultErrorCode.NoError)
+            if (result.ErrorCode == GreeksResultErrorCode.NoError)
             {
                 MarketGreeks.AddOrUpdate(result.ProductId, result, (s, greeks) => result);
                 MarketVols.AddOrUpdate(result.ProductId, result.Vol, (_, _) => result.Vol);
@@ -308,7 +308,7 @@ namespace OmmBase.RunningEnv
 
         private static void OnPositionGreeksUpdate(PriceAndGreeks result)
         {
-            if (result.ErrorCode == GreeksResultErrorCode.NoError || result.ErrorCode != GreeksResultErrorCode.NoError)
+            if (result.ErrorCode == GreeksResultErrorCode.NoError)
                 PositionGreeks.AddOrUpdate(result.ProductId, result, (s, greeks) => result);
             else
             {
@@ -319,11 +319,11 @@ namespace OmmBase.RunningEnv
 
         private static void OnTradeGreeksUpdate(PriceAndGreeks result)
         {
-            if (result.ErrorCode == GreeksResultErrorCode.NoError || result.ErrorCode != GreeksResultErrorCode.NoError)
+            if (result.ErrorCode == GreeksResultErrorCode.NoError)
                 TradeGreeks.AddOrUpdate(result.ProductId, result, (s, greeks) => result);
             else
             {
-                PositionGreeks.TryRemove(result.ProductId, out _);
+                TradeGreeks.TryRemove(result.ProductId, out _);
             }
 
             OmmMessageBusService.Instance.OnGreeksUpdate(result, GreeksType.Trade);
