@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading.Tasks;
+using OmmBase.BaseServices;
 using OmmBase.RunningEnv;
 using OmmBase.Services;
 using OmmBase.Services.Business;
@@ -83,6 +86,29 @@ namespace OmmBase.Tests
 
             Assert.Equal(("acc1", "b1", AcctIdSourceEnum.Ctp, SessionStatusEnum.SessionActive),
                 (response.LocalAccount, response.BrokerId, response.AcctIdSource, response.SessionStatus));
+        }
+
+        [Fact]
+        public async Task HeaderOnlyMessagesAreDelivered()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var tcp = new OmmTcpService();
+            var heartBeats = 0;
+            tcp.MessageArrived += (_, e) => heartBeats += e.OmmProtocol.MessageTypeEnumValue == MessageTypeEnum.HeartBeat ? 1 : 0;
+            try
+            {
+                tcp.Initialize(new ServerIpAndPort {IpAddress = "127.0.0.1", Port = ((IPEndPoint) listener.LocalEndpoint).Port});
+                using var server = await listener.AcceptTcpClientAsync();
+                var heartBeat = new OmmProtocol {StartOfMessage = 2, MessageLength = 32, MessageType = (byte) MessageTypeEnum.HeartBeat}.BuildBaseProtocolBytes();
+                await server.GetStream().WriteAsync(heartBeat.Concat(heartBeat).ToArray());
+                await StubServerFixture.WaitFor(() => heartBeats == 2, 5);
+            }
+            finally
+            {
+                tcp.Disconnect(true);
+                listener.Stop();
+            }
         }
 
         [Fact]

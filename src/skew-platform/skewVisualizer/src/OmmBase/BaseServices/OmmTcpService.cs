@@ -384,7 +384,7 @@ namespace OmmBase.BaseServices
 
                             var length = data[1] + (data[2] << 8) - 32; // 32 or 14 head * 11
 
-                            if (length <= 0)
+                            if (length < 0)
                             {
                                 _log.Fatal("UNEXPECTED MESSAGE HEADER!");
                                 var dataError = new byte[32];
@@ -399,7 +399,7 @@ namespace OmmBase.BaseServices
                             buffMs.Write(data, 0, 32);
                             var needRead = length; // 32 or 14 head * 11
                             if (length > data.Length) data = new byte[length];
-                            read = netStream.Read(data, 0, length);
+                            read = length == 0 ? 0 : netStream.Read(data, 0, length);
                             while (read != needRead)
                             {
                                 var readx = netStream.Read(data, read, needRead - read);
