@@ -1,3 +1,4 @@
+using System;
 using OmmModels.Models.Customized;
 using static OmmBase.OmmProtocol;
 
@@ -12,16 +13,16 @@ namespace OmmBase.Utils
             var result = new MdsMsgTypeMarketQuote
             {
                 Amount = item.Amount,
-                Ask1 = (long)(item.Ask1 * PRICE_MULTIPLIER_DOUBLE),
-                Ask2 = (long)(item.Ask2 * PRICE_MULTIPLIER_DOUBLE),
-                Ask3 = (long)(item.Ask3 * PRICE_MULTIPLIER_DOUBLE),
-                Ask4 = (long)(item.Ask4 * PRICE_MULTIPLIER_DOUBLE),
-                Ask5 = (long)(item.Ask5 * PRICE_MULTIPLIER_DOUBLE),
-                Bid1 = (long)(item.Bid1 * PRICE_MULTIPLIER_DOUBLE),
-                Bid2 = (long)(item.Bid2 * PRICE_MULTIPLIER_DOUBLE),
-                Bid3 = (long)(item.Bid3 * PRICE_MULTIPLIER_DOUBLE),
-                Bid4 = (long)(item.Bid4 * PRICE_MULTIPLIER_DOUBLE),
-                Bid5 = (long)(item.Bid5 * PRICE_MULTIPLIER_DOUBLE),
+                Ask1 = (long)Math.Round(item.Ask1 * PRICE_MULTIPLIER_DOUBLE),
+                Ask2 = (long)Math.Round(item.Ask2 * PRICE_MULTIPLIER_DOUBLE),
+                Ask3 = (long)Math.Round(item.Ask3 * PRICE_MULTIPLIER_DOUBLE),
+                Ask4 = (long)Math.Round(item.Ask4 * PRICE_MULTIPLIER_DOUBLE),
+                Ask5 = (long)Math.Round(item.Ask5 * PRICE_MULTIPLIER_DOUBLE),
+                Bid1 = (long)Math.Round(item.Bid1 * PRICE_MULTIPLIER_DOUBLE),
+                Bid2 = (long)Math.Round(item.Bid2 * PRICE_MULTIPLIER_DOUBLE),
+                Bid3 = (long)Math.Round(item.Bid3 * PRICE_MULTIPLIER_DOUBLE),
+                Bid4 = (long)Math.Round(item.Bid4 * PRICE_MULTIPLIER_DOUBLE),
+                Bid5 = (long)Math.Round(item.Bid5 * PRICE_MULTIPLIER_DOUBLE),
                 AskSize1 = item.AskSize1,
                 AskSize2 = item.AskSize2,
                 AskSize3 = item.AskSize3,
@@ -33,15 +34,15 @@ namespace OmmBase.Utils
                 BidSize4 = item.BidSize4,
                 BidSize5 = item.BidSize5,
                 Date = item.Date,
-                High = (long)(item.High * PRICE_MULTIPLIER_DOUBLE),
-                Last = (long)(item.Last * PRICE_MULTIPLIER_DOUBLE),
-                Low = (long)(item.Low * PRICE_MULTIPLIER_DOUBLE),
-                Open = (long)(item.Open * PRICE_MULTIPLIER_DOUBLE),
+                High = (long)Math.Round(item.High * PRICE_MULTIPLIER_DOUBLE),
+                Last = (long)Math.Round(item.Last * PRICE_MULTIPLIER_DOUBLE),
+                Low = (long)Math.Round(item.Low * PRICE_MULTIPLIER_DOUBLE),
+                Open = (long)Math.Round(item.Open * PRICE_MULTIPLIER_DOUBLE),
                 Time = item.Time,
                 Timestamp = item.Timestamp,
                 Volume = item.Volume,
                 OpenInterest = item.OpenInterest,
-                PrevClose = (long)(item.PrevClose * PRICE_MULTIPLIER_DOUBLE),
+                PrevClose = (long)Math.Round(item.PrevClose * PRICE_MULTIPLIER_DOUBLE),
                 ProductId = item.ProductId,
                 StatusDesc = item.StatusDesc,
             };
