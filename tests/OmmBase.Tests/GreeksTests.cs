@@ -2,6 +2,7 @@ using System;
 using OmmBase.Models;
 using OmmBase.RunningEnv;
 using OmmBase.Utils;
+using OmmModels.Models.Customized;
 using Xunit;
 
 namespace OmmBase.Tests
@@ -59,6 +60,14 @@ namespace OmmBase.Tests
             Assert.True(GreeksResultErrorCode.NoError == approximated.ErrorCode, approximated.ErrorDetail);
             Assert.InRange(approximated.Price, americanPut.Price * 0.98, americanPut.Price * 1.02);
             Assert.InRange(approximated.Delta, -1.0, 0.0);
+        }
+
+        [Fact]
+        public void UnderlyingPriceIsDividedByTheMultiplier()
+        {
+            var quote = TestData.Quote("F1", 3999, 4001, 4003);
+            Assert.Equal(2000.0, OptionParameterUtil.GetPriceFromPricingType(quote, PricingType.MID, 0, 2));
+            Assert.Equal(2000.75, OptionParameterUtil.GetPriceFromPricingType(quote, PricingType.WEIGHTED, 0.5, 2));
         }
 
         [Fact]

@@ -169,7 +169,7 @@ namespace OmmBase.Utils
 
                     if (ProductGroupMaturityToSymbols[productGroupName].ContainsKey(monthly.mo)) ProductGroupMaturityToSymbols[productGroupName][monthly.mo].Clear();
                     if (!ProductGroupMaturityToSymbols[productGroupName].ContainsKey(monthly.mo)) ProductGroupMaturityToSymbols[productGroupName].Add(monthly.mo, new List<string>());
-                    if (!UnderlyingToOptSymbolsWhichOptionParamsExists.ContainsKey(futureSymbol)) UnderlyingToOptSymbolsWhichOptionParamsExists.TryAdd(futureSymbol, new List<string>());
+                    UnderlyingToOptSymbolsWhichOptionParamsExists[futureSymbol] = new List<string>();
                     foreach (var optionRefData in monthlyOptionParameters)
                     {
                         ProductGroupMaturityToSymbols[productGroupName][monthly.mo].Add(optionRefData.productId);
@@ -248,7 +248,7 @@ namespace OmmBase.Utils
                 if (weight < 0 || weight > 1)
                     throw new Exception($"WEIGHTED value of {quoteQ.ProductId} is invalid, which value is {weight}!!");
 
-                return quoteQ.Last * weight + (quoteQ.Bid1 + quoteQ.Ask1) / 2 * (1 - weight);
+                return (quoteQ.Last * weight + (quoteQ.Bid1 + quoteQ.Ask1) / 2 * (1 - weight)) / multiplier;
             }
 
             var result = pricingType switch
