@@ -90,6 +90,7 @@ namespace OmmBase.Tests
             // parameters read again, as on a refresh, list each option once
             OptionParameterUtil.UpdateDetail("GUG", new List<string> {"GUG2"}, optionParameter);
             Assert.Equal(10, OptionParameterUtil.GetSymbolsNeedToBeCalcByPricingUnderlying("GUG2").Count);
+            Assert.Single(OptionParameterUtil.AllOptionParameterDetail, c => c.FutureSymbol == "GUG2");
             MarketDataCache.AddOrUpdate(TestData.Quote("GUG2", 3999, 4001));
             GreeksVolsCache.MarketGreeks["GUG2-P-3800"] = GreeksVolsCache.CalcGreeks(TestData.Quote("GUG2-P-3800", 0, 0), 0.2, GreeksOutputType.Greeks);
 

@@ -200,6 +200,7 @@ namespace OmmBase.Utils
                         UserId = optionParameter.userId,
                     };
 
+                    AllOptionParameterDetail.RemoveAll(c => c.FutureSymbol == futureSymbol && c.Month == monthly.mo);
                     AllOptionParameterDetail.Add(curOptionParameterDetail);
 
                     if (!PricingUnderlyings.Contains(curOptionParameterDetail.PricingProduct))
