@@ -342,7 +342,7 @@ namespace OmmBase
         /// </summary>
         /// <exception cref="ArgumentException"> MessageBody MessageType and MessageType in Base Protocol mismatch </exception>
         /// <returns> Full Packet </returns>
-        public byte[] BuildFullProcotolBytes()
+        public byte[] BuildFullProtocolBytes()
         {
             if (this.MessageBody == null)
                 throw new ArgumentException("MESSAGE WITH NULL BODY FOUND!");

@@ -2,7 +2,7 @@ namespace OmmBase
 {
     public static class OmmProtocolLength
     {
-        public const int PakcetHeader = 32;
+        public const int PacketHeader = 32;
         public const int HeartBeat = 0;
         public const int Logon = 7+253;
         public const int LogonResponse = 7+192;

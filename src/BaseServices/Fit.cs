@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 
 namespace OmmBase.BaseServices
 {
-    public class Fit : IRestfulServiceThought3RdPart<VolsUtil.MarketVolRequest, FitResultQ>
+    public class Fit : IRestfulServiceThirdParty<VolsUtil.MarketVolRequest, FitResultQ>
     {
         private readonly string _servicePath = "fit/";
 

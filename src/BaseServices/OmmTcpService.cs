@@ -123,7 +123,7 @@ namespace OmmBase.BaseServices
 
                 if (_sendingThread?.Status != TaskStatus.Running)
                 {
-                    _sendingThread = new Task(SendingTheadFunc, _cancellationTokenSource.Token);
+                    _sendingThread = new Task(SendingThreadFunc, _cancellationTokenSource.Token);
                     _sendingThread.Start();
                 }
 
@@ -148,7 +148,7 @@ namespace OmmBase.BaseServices
             Connected?.Invoke(this, new EventArgs());
         }
 
-        private OmmProtocol GetHeartBeatPakcet()
+        private OmmProtocol GetHeartBeatPacket()
         {
             var timeX = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             var packet = new OmmProtocol
@@ -262,7 +262,7 @@ namespace OmmBase.BaseServices
             }
             else
             {
-                _sendingQueue.Enqueue(item.BuildFullProcotolBytes());
+                _sendingQueue.Enqueue(item.BuildFullProtocolBytes());
             }
         }
 
@@ -493,7 +493,7 @@ namespace OmmBase.BaseServices
                 {
                     if (TcpClientCore.Connected)
                     {
-                        var packet = GetHeartBeatPakcet();
+                        var packet = GetHeartBeatPacket();
                         _log.Debug("enqueue heartbeat packet.");
                         Send(packet);
                         while (sec-- > 0)
@@ -518,16 +518,16 @@ namespace OmmBase.BaseServices
 
 
 
-        private void SendingTheadFunc()
+        private void SendingThreadFunc()
         {
-            Thread.CurrentThread.Name = "SendingTheadFunc";
-            _log.Info("SendingTheadFunc started...");
+            Thread.CurrentThread.Name = "SendingThreadFunc";
+            _log.Info("SendingThreadFunc started...");
             var lastTime = DateTime.Now;
             while (true)
             {
                 if (ct.IsCancellationRequested)
                 {
-                    _log.Debug("SendingTheadFunc stopping...");
+                    _log.Debug("SendingThreadFunc stopping...");
                     return;
                 }
 
@@ -568,7 +568,7 @@ namespace OmmBase.BaseServices
                 }
                 catch (Exception e)
                 {
-                    _log.Fatal(e, "Error while SendingTheadFunc...");
+                    _log.Fatal(e, "Error while SendingThreadFunc...");
                 }
 
                 Thread.Sleep(30);

@@ -26,7 +26,7 @@ namespace OmmModels.Models
         Sell = 2
     }
 
-    public static class VinUt
+    public static class PositionUtil
     {
         // one position per fund, portfolio and security, whether published alone or inside its portfolio
         public static string Key(Position item)

@@ -51,7 +51,7 @@ namespace OmmBase.RunningEnv
 
         public static PositionAndAccountCache Instance => Lazy.Value;
 
-        public event EventHandler<PortfolioUpdateEventArgs> PortoflioUpdated;
+        public event EventHandler<PortfolioUpdateEventArgs> PortfolioUpdated;
         public event EventHandler<PositionUpdateEventArgs> PositionUpdated;
         public event EventHandler<OrderUpdateEventArgs> OrderUpdated;
         public event EventHandler<ExecReportUpdateEventArgs> ExecReportUpdated;
@@ -403,8 +403,8 @@ namespace OmmBase.RunningEnv
         private void AddOrUpdatePositionIntoCache(Position item)
         {
             _log.Debug(string.Format("Adding Position id: {0}", item.positionId));
-            string uid = VinUt.Key(item);
-            if (PositionCacheDict.ContainsKey(VinUt.Key(item)))
+            string uid = PositionUtil.Key(item);
+            if (PositionCacheDict.ContainsKey(PositionUtil.Key(item)))
             {
                 var oldItem = PositionCacheDict[uid];
 
@@ -463,7 +463,7 @@ namespace OmmBase.RunningEnv
 
         public void OnPortfolioUpdate(Portfolio item, PositionAndAccountEventDataMethod dataMethod)
         {
-            PortoflioUpdated?.Invoke(this,
+            PortfolioUpdated?.Invoke(this,
                 new PortfolioUpdateEventArgs
                 {
                     DataMethod = dataMethod,

@@ -36,7 +36,7 @@ namespace OmmBase.Services
 
         public OmmMessageBusService()
         {
-            _backgroundQueueSender = new Task(BackgoundMessageTask);
+            _backgroundQueueSender = new Task(BackgroundMessageTask);
             _backgroundQueueSender.Start();
         }
 
@@ -52,9 +52,9 @@ namespace OmmBase.Services
 
 
 
-        private void BackgoundMessageTask()
+        private void BackgroundMessageTask()
         {
-            System.Threading.Thread.CurrentThread.Name = $"BackgoundMessageTask";
+            System.Threading.Thread.CurrentThread.Name = $"BackgroundMessageTask";
 
             while (true)
             {

@@ -8,7 +8,7 @@ namespace OmmBase.Utils
     {
         public const int PRICE_MULTIPLIER = 10000;
         public const double PRICE_MULTIPLIER_DOUBLE = 10000.0;
-        public static MdsMsgTypeMarketQuote MdsMsgTypeMarketQuote2MarketQuoteDouble(MarketQuoteQ item)
+        public static MdsMsgTypeMarketQuote MarketQuoteDouble2MdsMsgTypeMarketQuote(MarketQuoteQ item)
         {
             var result = new MdsMsgTypeMarketQuote
             {

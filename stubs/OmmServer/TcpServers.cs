@@ -253,8 +253,8 @@ namespace OmmServer
                     fundId = order.fundId, contractMultiplier = 1, positions = new Dictionary<string, Position>()
                 };
             var position = new Position {fundId = order.fundId, portfolioId = order.portfolioId, securityId = order.productId};
-            if (portfolio.positions.TryGetValue(VinUt.Key(position), out var held)) position = held;
-            else portfolio.positions[VinUt.Key(position)] = position;
+            if (portfolio.positions.TryGetValue(PositionUtil.Key(position), out var held)) position = held;
+            else portfolio.positions[PositionUtil.Key(position)] = position;
             position.groupId = session.User.groupId;
             position.securityName = refData?.englishName;
             position.maturityDate = refData?.maturityDate ?? 0;
@@ -413,7 +413,7 @@ namespace OmmServer
 
         private static void SendQuote(Session session, MarketQuoteQ item)
         {
-            var quote = PriceMultiplier.MdsMsgTypeMarketQuote2MarketQuoteDouble(item);
+            var quote = PriceMultiplier.MarketQuoteDouble2MdsMsgTypeMarketQuote(item);
             session.Send(MessageTypeEnum.MdsMsgTypeMarketQuote, OmmProtocolLength.MdsMsgTypeMarketQuote, w =>
             {
                 Str(w, quote.ProductId, 32);

@@ -25,7 +25,7 @@ namespace OmmBase.Tests
         private static OmmProtocol QuoteMessage(string productId, double bid, double ask) => new OmmProtocol
         {
             StartOfMessage = 2, MessageType = (byte) OmmProtocol.MessageTypeEnum.MdsMsgTypeMarketQuote,
-            MessageBody = PriceMultiplier.MdsMsgTypeMarketQuote2MarketQuoteDouble(TestData.Quote(productId, bid, ask))
+            MessageBody = PriceMultiplier.MarketQuoteDouble2MdsMsgTypeMarketQuote(TestData.Quote(productId, bid, ask))
         };
 
         [Fact]

@@ -14,7 +14,7 @@ namespace OmmBase.Tests
             {
                 StartOfMessage = 2, MessageType = (byte) type, GroupId = 7, UserId = 42, SendingTime = 123456789, MessageBody = body
             };
-            bytes = packet.BuildFullProcotolBytes();
+            bytes = packet.BuildFullProtocolBytes();
             var read = FromBytes(bytes);
             Assert.Equal(bytes.Length, read.MessageLength);
             Assert.Equal(2, read.StartOfMessage);

@@ -148,7 +148,7 @@ namespace OmmBase.Tests
             cache.OrderUpdated += OnOrder;
             cache.ExecReportUpdated += OnTrade;
             cache.PositionUpdated += OnPosition;
-            cache.PortoflioUpdated += OnPortfolio;
+            cache.PortfolioUpdated += OnPortfolio;
             try
             {
                 var ask = _fixture.Server.Quotes["FUT3012-C-4000"].Ask1;
@@ -164,7 +164,7 @@ namespace OmmBase.Tests
                 cache.OrderUpdated -= OnOrder;
                 cache.ExecReportUpdated -= OnTrade;
                 cache.PositionUpdated -= OnPosition;
-                cache.PortoflioUpdated -= OnPortfolio;
+                cache.PortfolioUpdated -= OnPortfolio;
             }
 
             var order = cache.OrderCacheDict[clOrdId];

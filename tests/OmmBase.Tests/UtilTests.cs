@@ -15,7 +15,7 @@ namespace OmmBase.Tests
             var quote = TestData.Quote("F1", 3999.5, 4000.25, 4000.125);
             quote.Volume = 12;
             quote.High = 0.57;
-            var wire = PriceMultiplier.MdsMsgTypeMarketQuote2MarketQuoteDouble(quote);
+            var wire = PriceMultiplier.MarketQuoteDouble2MdsMsgTypeMarketQuote(quote);
             Assert.Equal((39995000L, 40002500L, 40001250L, 5700L), (wire.Bid1, wire.Ask1, wire.Last, wire.High));
 
             var back = PriceMultiplier.MdsMsgTypeMarketQuote2MarketQuoteDouble(wire);

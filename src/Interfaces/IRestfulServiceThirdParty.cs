@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 
 namespace OmmBase.Interfaces
 {
-    public interface IRestfulServiceThought3RdPart<in TRequest, TResponse>
+    public interface IRestfulServiceThirdParty<in TRequest, TResponse>
     {
         ValueTask<TResponse> GetRestfulContentAsync(TRequest requestItem);
     }
