@@ -99,7 +99,7 @@ namespace OmmBase.BaseServices
             _log.Info("Cleaning TCP queued packets.");
             while (!_sendingQueue.IsEmpty)
             {
-                _sendingQueue.TryDequeue(out var lastdata);
+                _sendingQueue.TryDequeue(out _);
             }
         }
 
@@ -150,12 +150,12 @@ namespace OmmBase.BaseServices
 
         private OmmProtocol GetHeartBeatPacket()
         {
-            var timeX = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            var time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             var packet = new OmmProtocol
             {
                 StartOfMessage = 2, MessageLength = 32, MessageType = 0,
                 GroupId = GroupId, UserId = UserId,
-                SendingTime = timeX, PossibleResending = 0,
+                SendingTime = time, PossibleResending = 0,
                 OrigSendingTime = 0, Reserved = 0
             };
             return packet;
@@ -222,12 +222,12 @@ namespace OmmBase.BaseServices
 
         public void Send<T>(KaitaiStruct subItem)
         {
-            if (!Enum.TryParse<OmmProtocol.MessageTypeEnum>(typeof(T).Name, out var enumx))
+            if (!Enum.TryParse<OmmProtocol.MessageTypeEnum>(typeof(T).Name, out var messageType))
                 throw new Exception("Message type unknown!");
             var time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             var packet = new OmmProtocol
             {
-                StartOfMessage = 2, MessageType = (byte) enumx,
+                StartOfMessage = 2, MessageType = (byte) messageType,
                 GroupId = GroupId, UserId = UserId,
                 PossibleResending = 0,
                 OrigSendingTime = 0, Reserved = 0,
@@ -370,8 +370,8 @@ namespace OmmBase.BaseServices
                             {
                                 while (read != 32)
                                 {
-                                    var readx = netStream.Read(data, read, 32 - read);
-                                    read += readx;
+                                    var readNow = netStream.Read(data, read, 32 - read);
+                                    read += readNow;
                                 }
 
                                 if (ct.IsCancellationRequested)
@@ -402,8 +402,8 @@ namespace OmmBase.BaseServices
                             read = length == 0 ? 0 : netStream.Read(data, 0, length);
                             while (read != needRead)
                             {
-                                var readx = netStream.Read(data, read, needRead - read);
-                                read += readx;
+                                var readNow = netStream.Read(data, read, needRead - read);
+                                read += readNow;
                                 if (ct.IsCancellationRequested)
                                 {
                                     _log.Debug("RecvDataFunc stopping...");

@@ -191,10 +191,10 @@ namespace OmmBase.RunningEnv
                     }
                     else
                     {
-                        var sbls = OptionParameterUtil.GetSymbolsNeedToBeCalcByPricingUnderlying(productId);
+                        var symbols = OptionParameterUtil.GetSymbolsNeedToBeCalcByPricingUnderlying(productId);
                         try
                         {
-                            CalcGreeksBySymbols(sbls);
+                            CalcGreeksBySymbols(symbols);
                         }
                         catch (Exception e)
                         {
@@ -230,10 +230,10 @@ namespace OmmBase.RunningEnv
                     {
                         continue;
                     }
-                    var sbls = OptionParameterUtil.GetSymbolsNeedToBeCalcByPricingUnderlying(quoteQ.ProductId);
+                    var symbols = OptionParameterUtil.GetSymbolsNeedToBeCalcByPricingUnderlying(quoteQ.ProductId);
                     try
                     {
-                        CalcGreeksBySymbols(sbls);
+                        CalcGreeksBySymbols(symbols);
                     }
                     catch (Exception e)
                     {

@@ -39,14 +39,14 @@ namespace OmmBase.Utils
             logger.Info("NLog config finished!");
         }
 
-        private static void LogEventAction(LogEventInfo arg1, object[] arg2)
+        private static void LogEventAction(LogEventInfo logEvent, object[] parameters)
         {
-            if (arg1.Level == LogLevel.Warn)
+            if (logEvent.Level == LogLevel.Warn)
                 LogCache.IsWarnExist = true;
-            else if (arg1.Level != LogLevel.Info)
+            else if (logEvent.Level != LogLevel.Info)
                 LogCache.IsErrorExist = true;
 
-            LogCache.Push(arg1);
+            LogCache.Push(logEvent);
         }
     }
 }

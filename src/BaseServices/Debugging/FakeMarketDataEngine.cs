@@ -68,12 +68,12 @@ namespace OmmBase.BaseServices.Debugging
 
         public MarketQuoteQ GetFakeMarketData(RefData item)
         {
-            var pzRange = item.priceUpperLimit - item.priceLowerLimit;
-            if (pzRange <= 0) pzRange = PriceRangeIfNoData;
+            var priceRange = item.priceUpperLimit - item.priceLowerLimit;
+            if (priceRange <= 0) priceRange = PriceRangeIfNoData;
             var lowerLimit = item.priceLowerLimit;
             if (lowerLimit <= 0) lowerLimit = PriceLowerLimitIfNoData;
 
-            var randomPriceFiveRange = Enumerable.Range(0, 10).Select(_ => _random.NextDouble() * pzRange + lowerLimit).ToList();
+            var randomPriceFiveRange = Enumerable.Range(0, 10).Select(_ => _random.NextDouble() * priceRange + lowerLimit).ToList();
             randomPriceFiveRange.Sort();
             randomPriceFiveRange = randomPriceFiveRange.Select(c => Math.Round(c, 4)).ToList();
             var randomPrice = randomPriceFiveRange.ToArray();
@@ -87,14 +87,14 @@ namespace OmmBase.BaseServices.Debugging
             var sellLowerLimit = item.sellQtyLowerLimit;
             if (sellLowerLimit <= 0) sellLowerLimit = BuyAndSellLowerLimitIfNoData;
 
-            var bs = Enumerable.Range(0, 5).Select(_ => _random.NextDouble() * buyRange + buyLowerLimit).Select(Convert.ToInt32).ToList();
-            var br = Enumerable.Range(5, 5).Select(_ => _random.NextDouble() * sellRange + sellLowerLimit).Select(Convert.ToInt32).ToList();
+            var buySizes = Enumerable.Range(0, 5).Select(_ => _random.NextDouble() * buyRange + buyLowerLimit).Select(Convert.ToInt32).ToList();
+            var sellSizes = Enumerable.Range(5, 5).Select(_ => _random.NextDouble() * sellRange + sellLowerLimit).Select(Convert.ToInt32).ToList();
             var fakeMarket = new MarketQuoteQ(
-            "FAKE", Convert.ToInt64((bs.Sum() * randomPrice.Take(5).Sum()) + br.Sum() * randomPrice.Skip(5).Take(5).Sum()), item.openInterest, bs.Sum() + br.Sum(), DateTime.Now.ToFileTime(), item.prevClose,
+            "FAKE", Convert.ToInt64((buySizes.Sum() * randomPrice.Take(5).Sum()) + sellSizes.Sum() * randomPrice.Skip(5).Take(5).Sum()), item.openInterest, buySizes.Sum() + sellSizes.Sum(), DateTime.Now.ToFileTime(), item.prevClose,
                 (randomPrice[4] + randomPrice[5]) / 2, randomPrice[0] - _random.NextDouble(), randomPrice[9] + _random.NextDouble(),
-                randomPrice[0] + ((randomPrice[9] - randomPrice[0]) * _random.NextDouble()), randomPrice[9], br[4], randomPrice[8], br[3],
-                randomPrice[7], br[2], randomPrice[6], br[1], randomPrice[5], br[0], randomPrice[4], bs[4], randomPrice[3], bs[3],
-                randomPrice[2], bs[2], randomPrice[1], bs[1], randomPrice[0], bs[0], Convert.ToInt32(DateTime.Now.ToString("hhmmss")),
+                randomPrice[0] + ((randomPrice[9] - randomPrice[0]) * _random.NextDouble()), randomPrice[9], sellSizes[4], randomPrice[8], sellSizes[3],
+                randomPrice[7], sellSizes[2], randomPrice[6], sellSizes[1], randomPrice[5], sellSizes[0], randomPrice[4], buySizes[4], randomPrice[3], buySizes[3],
+                randomPrice[2], buySizes[2], randomPrice[1], buySizes[1], randomPrice[0], buySizes[0], Convert.ToInt32(DateTime.Now.ToString("hhmmss")),
                 Convert.ToInt32(DateTime.Now.ToString("yyMMdd")), item.productId);
             return fakeMarket; ;
         }
