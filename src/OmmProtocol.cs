@@ -374,7 +374,7 @@ namespace OmmBase
         #region Build Bytes
         public Array BuildMdSubscription(MdSubscription messageBody)
         {
-            if (_messageType != 16)
+            if (_messageType != (byte)MessageTypeEnum.MdSubscription)
                 throw new ArgumentException("MessageType Incorrect!");
 
             using var ms = new MemoryStream();
@@ -386,7 +386,7 @@ namespace OmmBase
 
         public byte[] BuildLogon(Logon messageBody)
         {
-            if (_messageType != 1)
+            if (_messageType != (byte)MessageTypeEnum.Logon)
                 throw new ArgumentException("MessageType Incorrect!");
 
             using var ms = new MemoryStream();
@@ -400,7 +400,7 @@ namespace OmmBase
 
         public byte[] BuildLogout(Logout messageBody)
         {
-            if (_messageType != 3)
+            if (_messageType != (byte)MessageTypeEnum.Logout)
                 throw new ArgumentException("MessageType Incorrect!");
 
             using var ms = new MemoryStream();
@@ -411,7 +411,7 @@ namespace OmmBase
 
         public byte[] BuildResendRequest(ResendRequest messageBody)
         {
-            if (_messageType != 4)
+            if (_messageType != (byte)MessageTypeEnum.ResendRequest)
                 throw new ArgumentException("MessageType Incorrect!");
 
             using var ms = new MemoryStream();
@@ -422,7 +422,7 @@ namespace OmmBase
 
         public byte[] BuildSequenceReset(SequenceReset messageBody)
         {
-            if (_messageType != 5)
+            if (_messageType != (byte)MessageTypeEnum.SequenceReset)
                 throw new ArgumentException("MessageType Incorrect!");
 
             using var ms = new MemoryStream();
@@ -433,7 +433,7 @@ namespace OmmBase
 
         public byte[] BuildAddOrder(AddOrder messageBody)
         {
-            if (_messageType != 6)
+            if (_messageType != (byte)MessageTypeEnum.AddOrder)
                 throw new ArgumentException("MessageType Incorrect!");
 
             using var ms = new MemoryStream();
@@ -459,7 +459,7 @@ namespace OmmBase
 
         public byte[] BuildCancelOrder(CancelOrder messageBody)
         {
-            if (_messageType != 7)
+            if (_messageType != (byte)MessageTypeEnum.CancelOrder)
                 throw new ArgumentException("MessageType Incorrect!");
 
             using var ms = new MemoryStream();
@@ -477,7 +477,7 @@ namespace OmmBase
 
         public byte[] BuildMassCancel(MassCancel messageBody)
         {
-            if (_messageType != 9)
+            if (_messageType != (byte)MessageTypeEnum.MassCancel)
                 throw new ArgumentException("MessageType Incorrect!");
 
             using var ms = new MemoryStream();
@@ -492,7 +492,7 @@ namespace OmmBase
 
         public byte[] BuildCancelQuote(CancelQuote messageBody)
         {
-            if (_messageType != 12)
+            if (_messageType != (byte)MessageTypeEnum.CancelQuote)
                 throw new ArgumentException("MessageType Incorrect!");
 
             using var ms = new MemoryStream();
@@ -508,7 +508,7 @@ namespace OmmBase
 
         public byte[] BuildAddQuote(AddQuote messageBody)
         {
-            if (_messageType != 11)
+            if (_messageType != (byte)MessageTypeEnum.AddQuote)
                 throw new ArgumentException("MessageType Incorrect!");
 
             using var ms = new MemoryStream();
@@ -536,7 +536,7 @@ namespace OmmBase
 
         public byte[] BuildTradingAccountLogon(TradingAccountLogon messageBody)
         {
-            if (_messageType != 17)
+            if (_messageType != (byte)MessageTypeEnum.TradingAccountLogon)
                 throw new ArgumentException("MessageType Incorrect!", nameof(messageBody));
 
             using var ms = new MemoryStream();

@@ -19,7 +19,11 @@ namespace OmmBase.BaseServices
         private readonly Logger _log = LogManager.GetCurrentClassLogger();
 
         private readonly ConcurrentQueue<byte[]> _sendingQueue = new();
-        private readonly int[] _skipPacketAdminType = new[] {1, 0, 2, 3, 4, 5};
+        private readonly int[] _skipPacketAdminType = new[]
+        {
+            (int) OmmProtocol.MessageTypeEnum.Logon, (int) OmmProtocol.MessageTypeEnum.HeartBeat, (int) OmmProtocol.MessageTypeEnum.LogonResponse,
+            (int) OmmProtocol.MessageTypeEnum.Logout, (int) OmmProtocol.MessageTypeEnum.ResendRequest, (int) OmmProtocol.MessageTypeEnum.SequenceReset
+        };
 
         private readonly int MAX_WARN_QUEUE_SIZE = 10;
 
@@ -153,7 +157,7 @@ namespace OmmBase.BaseServices
             var time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
             var packet = new OmmProtocol
             {
-                StartOfMessage = 2, MessageLength = 32, MessageType = 0,
+                StartOfMessage = 2, MessageLength = OmmProtocolLength.PacketHeader, MessageType = (byte) OmmProtocol.MessageTypeEnum.HeartBeat,
                 GroupId = GroupId, UserId = UserId,
                 SendingTime = time, PossibleResending = 0,
                 OrigSendingTime = 0, Reserved = 0
@@ -365,12 +369,12 @@ namespace OmmBase.BaseServices
                         using var buffMs = new MemoryStream();
                         try
                         {
-                            var read = netStream.Read(data, 0, 32); // 32 or 14 head * 11
-                            if (read < 32)
+                            var read = netStream.Read(data, 0, OmmProtocolLength.PacketHeader);
+                            if (read < OmmProtocolLength.PacketHeader)
                             {
-                                while (read != 32)
+                                while (read != OmmProtocolLength.PacketHeader)
                                 {
-                                    var readNow = netStream.Read(data, read, 32 - read);
+                                    var readNow = netStream.Read(data, read, OmmProtocolLength.PacketHeader - read);
                                     read += readNow;
                                 }
 
@@ -382,13 +386,13 @@ namespace OmmBase.BaseServices
                                 }
                             }
 
-                            var length = data[1] + (data[2] << 8) - 32; // 32 or 14 head * 11
+                            var length = data[1] + (data[2] << 8) - OmmProtocolLength.PacketHeader;
 
                             if (length < 0)
                             {
                                 _log.Fatal("UNEXPECTED MESSAGE HEADER!");
-                                var dataError = new byte[32];
-                                Array.Copy(data, dataError, 32);
+                                var dataError = new byte[OmmProtocolLength.PacketHeader];
+                                Array.Copy(data, dataError, OmmProtocolLength.PacketHeader);
                                 DebugMessage(_log, "Check the server data", dataError);
                                 _log.Fatal("!!!!!!!!!NOW WILL THROW ALL REST DATA IN BUFF!!!!!!!!");
                                 var buff = new byte[TcpClientCore.Available];
@@ -396,13 +400,12 @@ namespace OmmBase.BaseServices
                                 continue;
                             }
 
-                            buffMs.Write(data, 0, 32);
-                            var needRead = length; // 32 or 14 head * 11
+                            buffMs.Write(data, 0, OmmProtocolLength.PacketHeader);
                             if (length > data.Length) data = new byte[length];
                             read = length == 0 ? 0 : netStream.Read(data, 0, length);
-                            while (read != needRead)
+                            while (read != length)
                             {
-                                var readNow = netStream.Read(data, read, needRead - read);
+                                var readNow = netStream.Read(data, read, length - read);
                                 read += readNow;
                                 if (ct.IsCancellationRequested)
                                 {
@@ -543,7 +546,7 @@ namespace OmmBase.BaseServices
                         }
 
                         DebugMessage(_log, "dequeued bytes", sendingData);
-                        var length = sendingData[1] + (sendingData[2] << 8) - 32; //magic number;
+                        var length = sendingData[1] + (sendingData[2] << 8) - OmmProtocolLength.PacketHeader;
                         if (!OmmProtocolLengthVerify.Instance.VerifyLength(sendingData[3], length))
                             Debug.Fail("Message type and length does not matching, CHECK YOUR CODE!");
 
@@ -586,7 +589,7 @@ namespace OmmBase.BaseServices
 
         public bool PackageLeft()
         {
-            if (_cacheTotal <= 32) return false;
+            if (_cacheTotal <= OmmProtocolLength.PacketHeader) return false;
             if (_cacheTotal <= 0) return false;
 
             return (_messageEndPos < _cacheTotal) == false;

@@ -1,5 +1,6 @@
 using NLog;
 using OmmBase.Services.Business;
+using OmmBase.Utils;
 using OmmModels.Models;
 using OmmModels.Models.Customized;
 using OmmModels.Models.CustomizedFromJava;
@@ -131,7 +132,7 @@ namespace OmmBase.RunningEnv
             tempItem.side = item.Side;
             tempItem.origClOrdId = item.OrigClOrdId;
             tempItem.ordType = item.OrdType;
-            tempItem.price = item.Price * 1.0 / 10000;
+            tempItem.price = item.Price / PriceMultiplier.PRICE_MULTIPLIER_DOUBLE;
             tempItem.priceLong = item.Price;
             tempItem.orderQty = item.OrderQty;
             tempItem.timeInForce = item.TimeInForce;

@@ -17,12 +17,12 @@ namespace OmmBase.Services
     /// </summary>
     public class OmmMessageBusService
     {
-        private const byte MessageTypeMdsMsgTypeMarketQuote = 21;
-        private const byte MessageTypeMdsMsgTypeTopOfBook = 19;
-        private const byte OrderInfo = 23; //托单更新
-        private const byte ExecType = 8; //成交更新
-        private const byte PortfolioPublish = 15; //头寸更新
-        private const byte PositionPublish = 14; //头寸更新
+        private const byte MessageTypeMdsMsgTypeMarketQuote = (byte) OmmProtocol.MessageTypeEnum.MdsMsgTypeMarketQuote;
+        private const byte MessageTypeMdsMsgTypeTopOfBook = (byte) OmmProtocol.MessageTypeEnum.MdsMsgTypeTopOfBook;
+        private const byte OrderInfo = (byte) OmmProtocol.MessageTypeEnum.MsgOrderInfo; //托单更新
+        private const byte ExecutionReport = (byte) OmmProtocol.MessageTypeEnum.ExecutionReport; //成交更新
+        private const byte PortfolioPublish = (byte) OmmProtocol.MessageTypeEnum.PortfolioPublish; //头寸更新
+        private const byte PositionPublish = (byte) OmmProtocol.MessageTypeEnum.PositionPublish; //头寸更新
 
         private readonly Task _backgroundQueueSender;
         private readonly NLog.Logger _log = NLog.LogManager.GetCurrentClassLogger();
@@ -79,7 +79,7 @@ namespace OmmBase.Services
                 return true;
             }
 
-            if (result.MessageType == ExecType)
+            if (result.MessageType == ExecutionReport)
             {
                 RunningEnv.PositionAndAccountCache.Instance.AddOrUpdateTradeIntoCache((OmmProtocol.ExecutionReport) result.MessageBody);
                 return true;

@@ -64,7 +64,7 @@ namespace OmmBase.Services
 
                 LogManager.Flush();
                 System.Threading.Thread.Sleep(1000);
-                Environment.Exit(-2);
+                Environment.Exit((int) AppExitCode.QueueLimitationError);
             }
         }
 
