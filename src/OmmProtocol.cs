@@ -313,8 +313,7 @@ namespace OmmBase
                 if (item[i] == 0)
                     break;
             var barr = item[..i];
-            string tmp = Encoding.ASCII.GetString(barr);
-            return tmp;
+            return Encoding.ASCII.GetString(barr);
         }
 
         /// <summary>
@@ -441,9 +440,9 @@ namespace OmmBase
             this.ForOldDotnetMsWrite(ms, StringToBytes(messageBody.MicCode, 4));
             this.ForOldDotnetMsWrite(ms, BitConverter.GetBytes(messageBody.Price));
             this.ForOldDotnetMsWrite(ms, BitConverter.GetBytes(messageBody.OrderQty));
-            this.ForOldDotnetMsWrite(ms, StringToBytes( messageBody.ClOrdId));
-            ms.WriteByte(((byte)messageBody.Side));
-            ms.WriteByte((messageBody.OrdType));
+            this.ForOldDotnetMsWrite(ms, StringToBytes(messageBody.ClOrdId));
+            ms.WriteByte((byte)messageBody.Side);
+            ms.WriteByte(messageBody.OrdType);
             this.ForOldDotnetMsWrite(ms, BitConverter.GetBytes(messageBody.AccountId));
             this.ForOldDotnetMsWrite(ms, BitConverter.GetBytes(messageBody.FundId));
             this.ForOldDotnetMsWrite(ms, BitConverter.GetBytes(messageBody.PortfolioId));
@@ -517,7 +516,7 @@ namespace OmmBase
             this.ForOldDotnetMsWrite(ms, StringToBytes(messageBody.QuoteMsgId));
             this.ForOldDotnetMsWrite(ms, StringToBytes(messageBody.BidId));
             this.ForOldDotnetMsWrite(ms, BitConverter.GetBytes(messageBody.BidPx));
-            this.ForOldDotnetMsWrite(ms, BitConverter.GetBytes((messageBody.BidSize)));
+            this.ForOldDotnetMsWrite(ms, BitConverter.GetBytes(messageBody.BidSize));
             this.ForOldDotnetMsWrite(ms, StringToBytes(messageBody.OfferId));
             this.ForOldDotnetMsWrite(ms, BitConverter.GetBytes(messageBody.OfferPx));
             this.ForOldDotnetMsWrite(ms, BitConverter.GetBytes(messageBody.OfferSize));

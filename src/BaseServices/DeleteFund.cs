@@ -16,8 +16,7 @@ namespace OmmBase.BaseServices
             string url = RestfulUtils.GetPath(_servicePath);
             RestfulService service = new RestfulService();
             string response = await service.GetPostResponseAsync(url, requestItem, true, true);
-            RestfulResponseMsg<FundProduct> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<FundProduct>>(response);
-            return finalObj;
+            return JsonConvert.DeserializeObject<RestfulResponseMsg<FundProduct>>(response);
         }
     }
 }

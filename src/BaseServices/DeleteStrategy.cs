@@ -16,8 +16,7 @@ namespace OmmBase.BaseServices
             var url = RestfulUtils.GetPath(_servicePath);
             var service = new RestfulService();
             var response = await service.GetPostResponseAsync(url, requestItem);
-            var finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<int>>(response);
-            return finalObj;
+            return JsonConvert.DeserializeObject<RestfulResponseMsg<int>>(response);
         }
     }
 }

@@ -16,8 +16,7 @@ namespace OmmBase.BaseServices
             RestfulService service = new RestfulService();
             string response = await service.GetPostResponseAsync(url, requestItem, true, false);
             RestfulResponseMsg<string> responseObj = JsonConvert.DeserializeObject<RestfulResponseMsg<string>>(response);
-            FitResultQ finalObj = JsonConvert.DeserializeObject<FitResultQ>(responseObj.Model);
-            return finalObj;
+            return JsonConvert.DeserializeObject<FitResultQ>(responseObj.Model);
         }
     }
 }

@@ -155,14 +155,13 @@ namespace OmmBase.BaseServices
         private OmmProtocol GetHeartBeatPacket()
         {
             var time = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-            var packet = new OmmProtocol
+            return new OmmProtocol
             {
                 StartOfMessage = 2, MessageLength = OmmProtocolLength.PacketHeader, MessageType = (byte) OmmProtocol.MessageTypeEnum.HeartBeat,
                 GroupId = GroupId, UserId = UserId,
                 SendingTime = time, PossibleResending = 0,
                 OrigSendingTime = 0, Reserved = 0
             };
-            return packet;
         }
 
         private void DebugMessage(string msg, OmmProtocol item)

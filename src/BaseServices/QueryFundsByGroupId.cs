@@ -17,8 +17,7 @@ namespace OmmBase.BaseServices
             string url = RestfulUtils.GetPath(_servicePath);
             RestfulService service = new RestfulService();
             string response = await service.GetPostResponseAsync(url, requestItem, true, true);
-            RestfulResponseMsg<List<FundProduct>> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<List<FundProduct>>>(response);
-            return finalObj;
+            return JsonConvert.DeserializeObject<RestfulResponseMsg<List<FundProduct>>>(response);
         }
     }
 }

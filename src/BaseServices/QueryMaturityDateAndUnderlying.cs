@@ -17,8 +17,7 @@ namespace OmmBase.BaseServices
             string url = RestfulUtils.GetPath(_servicePath);
             RestfulService service = new RestfulService();
             string response = await service.GetPostResponseAsync(url, requestItem, true, true);
-            RestfulResponseMsg<List<MaturityDateAndUnderlying>> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<List<MaturityDateAndUnderlying>>>(response);
-            return finalObj;
+            return JsonConvert.DeserializeObject<RestfulResponseMsg<List<MaturityDateAndUnderlying>>>(response);
         }
     }
 }

@@ -17,8 +17,7 @@ namespace OmmBase.BaseServices
             string url = RestfulUtils.GetPath(_servicePath);
             RestfulService service = new RestfulService();
             string response = await service.GetPostResponseAsync(url, requestItem, true, true);
-            RestfulResponseMsg<List<Portfolio>> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<List<Portfolio>>>(response);
-            return finalObj;
+            return JsonConvert.DeserializeObject<RestfulResponseMsg<List<Portfolio>>>(response);
         }
     }
 }

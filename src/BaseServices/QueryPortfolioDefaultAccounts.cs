@@ -19,8 +19,7 @@ namespace OmmBase.BaseServices
 
             string response = await service.GetPostResponseAsync(url, requestItem, true, true);
 
-            RestfulResponseMsg<List<PortfolioDefaultAccount>> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<List<PortfolioDefaultAccount>>>(response);
-            return finalObj;
+            return JsonConvert.DeserializeObject<RestfulResponseMsg<List<PortfolioDefaultAccount>>>(response);
         }
     }
 }

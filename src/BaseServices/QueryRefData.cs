@@ -17,8 +17,7 @@ namespace OmmBase.BaseServices
             var url = RestfulUtils.GetPath(_servicePath);
             var service = new RestfulService();
             var response = await service.GetPostResponseAsync(url, requestItem, LogsEnable.RefDataContent, true);
-            var finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<List<RefData>>>(response);
-            return finalObj;
+            return JsonConvert.DeserializeObject<RestfulResponseMsg<List<RefData>>>(response);
         }
     }
 }

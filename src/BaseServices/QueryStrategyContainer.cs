@@ -17,8 +17,7 @@ namespace OmmBase.BaseServices
             RestfulService service = new RestfulService();
             string response = await service.GetPostResponseAsync(url, requestItem, true, true);
 
-            RestfulResponseMsg<List<StrategyContainer>> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<List<StrategyContainer>>>(response);
-            return finalObj;
+            return JsonConvert.DeserializeObject<RestfulResponseMsg<List<StrategyContainer>>>(response);
         }
     }
 }

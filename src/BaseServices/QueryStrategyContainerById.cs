@@ -17,8 +17,7 @@ namespace OmmBase.BaseServices
             RestfulService service = new RestfulService();
             string response = await service.GetPostResponseAsync(url, requestItem, true, true);
 
-            RestfulResponseMsg<StrategyContainer> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<StrategyContainer>>(response);
-            return finalObj;
+            return JsonConvert.DeserializeObject<RestfulResponseMsg<StrategyContainer>>(response);
         }
     }
 }

@@ -17,8 +17,7 @@ namespace OmmBase.BaseServices
             var url = RestfulUtils.GetPath(_servicePath);
             var service = new RestfulService();
             var response = await service.GetPostResponseAsync(url, requestItem, true, true);
-            var finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<MarketMakingStatus>>(response);
-            return finalObj;
+            return JsonConvert.DeserializeObject<RestfulResponseMsg<MarketMakingStatus>>(response);
         }
     }
 }

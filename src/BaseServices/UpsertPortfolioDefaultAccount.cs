@@ -15,8 +15,7 @@ namespace OmmBase.BaseServices
             string url = RestfulUtils.GetPath(_servicePath);
             RestfulService service = new RestfulService();
             string response = await service.GetPostResponseAsync(url, requestItem, true, true);
-            RestfulResponseMsg<PortfolioDefaultAccount> finalObj = JsonConvert.DeserializeObject<RestfulResponseMsg<PortfolioDefaultAccount>>(response);
-            return finalObj;
+            return JsonConvert.DeserializeObject<RestfulResponseMsg<PortfolioDefaultAccount>>(response);
         }
     }
 }

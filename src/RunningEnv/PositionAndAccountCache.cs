@@ -137,13 +137,13 @@ namespace OmmBase.RunningEnv
             tempItem.orderQty = item.OrderQty;
             tempItem.timeInForce = item.TimeInForce;
             tempItem.positionEffect = item.PositionEffect;
-            tempItem.maxPriceLevel = (short)item.MaxPriceLevels;
+            tempItem.maxPriceLevel = item.MaxPriceLevels;
 
             tempItem.text = "NO MAPPING";
             tempItem.ordStatus = item.OrdStatus;
             tempItem.cumQty = item.CumQty;
             tempItem.leavesQty = item.LeavesQty;
-            tempItem.avgPx = (double)item.AvgPx;
+            tempItem.avgPx = item.AvgPx;
             tempItem.userId = -123;
             tempItem.accountId = item.AccountId;
             tempItem.fundId = item.FundId;
@@ -168,8 +168,7 @@ namespace OmmBase.RunningEnv
                 if (oldItem.clOrdId != item.clOrdId)
                 {
                     _log.Debug("clOrdId changed from " + oldItem.clOrdId + " to " + item.clOrdId + " in order " + item.orderId);
-                    NewSingleOrder removeOldItem;
-                    OrderCacheDict.TryRemove(oldItem.clOrdId, out removeOldItem);
+                    OrderCacheDict.TryRemove(oldItem.clOrdId, out _);
                     OrderCacheDict.AddOrUpdate(item.clOrdId, oldItem, (_, __) => oldItem);
                 }
 
@@ -338,21 +337,21 @@ namespace OmmBase.RunningEnv
             Portfolio tempItem = new Portfolio();
             tempItem.portfolioId = item.PortfolioId;
             tempItem.portfolioName = item.PortfolioName;
-            tempItem.groupId = (int) MyAccount.Instance.AccountLogonResponse.GroupId;
+            tempItem.groupId = MyAccount.Instance.AccountLogonResponse.GroupId;
             tempItem.fundId = item.FundId;
             tempItem.hedgeContract = item.HedgeContract;
-            tempItem.contractMultiplier = (double) item.ContractMultiplier;
+            tempItem.contractMultiplier = item.ContractMultiplier;
             tempItem.totalCostBought = -123;
             tempItem.totalCostSold = -123;
             tempItem.cashDividend = -123;
-            tempItem.realizedPnl = (double) item.RealizedPnl;
-            tempItem.unrealizedPnl = (double) item.UnrealizedPnl;
-            tempItem.unrealizedPnlMtt = (double) item.UnrealizedPnlMtt;
-            tempItem.delta = (double) item.Delta;
-            tempItem.gamma = (double) item.Gamma;
-            tempItem.vega = (double) item.Vega;
-            tempItem.theta = (double) item.Theta;
-            tempItem.rho = (double) item.Rho;
+            tempItem.realizedPnl = item.RealizedPnl;
+            tempItem.unrealizedPnl = item.UnrealizedPnl;
+            tempItem.unrealizedPnlMtt = item.UnrealizedPnlMtt;
+            tempItem.delta = item.Delta;
+            tempItem.gamma = item.Gamma;
+            tempItem.vega = item.Vega;
+            tempItem.theta = item.Theta;
+            tempItem.rho = item.Rho;
             return tempItem;
         }
 
@@ -366,7 +365,7 @@ namespace OmmBase.RunningEnv
         {
             Position tempItem = new Position();
             tempItem.positionId = -123; // must be -123 to indicate no mapping, since positionId must be positive number
-            tempItem.groupId = (int) MyAccount.Instance.AccountLogonResponse.GroupId;
+            tempItem.groupId = MyAccount.Instance.AccountLogonResponse.GroupId;
 
             tempItem.fundId = item.FundId;
             tempItem.portfolioId = item.PortfolioId;
@@ -384,19 +383,19 @@ namespace OmmBase.RunningEnv
             tempItem.totalCostBought = -123;
             tempItem.totalCostSold = -123;
 
-            tempItem.price = (double) item.Price;
-            tempItem.longPosPrice = (double) item.LongPosPrice;
-            tempItem.shortPosPrice = (double) item.ShortPosPrice;
+            tempItem.price = item.Price;
+            tempItem.longPosPrice = item.LongPosPrice;
+            tempItem.shortPosPrice = item.ShortPosPrice;
             tempItem.marginPrice = -123;
-            tempItem.unrealizedPnl = (double) item.UnrealizedPnl;
-            tempItem.unrealizedPnlMtt = (double) item.UnrealizedPnlMtt;
-            tempItem.realizedPnl = (double) item.RealizedPnl;
+            tempItem.unrealizedPnl = item.UnrealizedPnl;
+            tempItem.unrealizedPnlMtt = item.UnrealizedPnlMtt;
+            tempItem.realizedPnl = item.RealizedPnl;
             tempItem.marginUsed = -123;
-            tempItem.delta = (double) item.Delta;
-            tempItem.gamma = (double) item.Gamma;
-            tempItem.vega = (double) item.Vega;
-            tempItem.theta = (double) item.Theta;
-            tempItem.rho = (double) item.Rho;
+            tempItem.delta = item.Delta;
+            tempItem.gamma = item.Gamma;
+            tempItem.vega = item.Vega;
+            tempItem.theta = item.Theta;
+            tempItem.rho = item.Rho;
             return tempItem;
         }
 
@@ -405,7 +404,7 @@ namespace OmmBase.RunningEnv
         {
             _log.Debug(string.Format("Adding Position id: {0}", item.positionId));
             string uid = PositionUtil.Key(item);
-            if (PositionCacheDict.ContainsKey(PositionUtil.Key(item)))
+            if (PositionCacheDict.ContainsKey(uid))
             {
                 var oldItem = PositionCacheDict[uid];
 

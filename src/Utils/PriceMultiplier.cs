@@ -10,7 +10,7 @@ namespace OmmBase.Utils
         public const double PRICE_MULTIPLIER_DOUBLE = 10000.0;
         public static MdsMsgTypeMarketQuote MarketQuoteDouble2MdsMsgTypeMarketQuote(MarketQuoteQ item)
         {
-            var result = new MdsMsgTypeMarketQuote
+            return new MdsMsgTypeMarketQuote
             {
                 Amount = item.Amount,
                 Ask1 = (long)Math.Round(item.Ask1 * PRICE_MULTIPLIER_DOUBLE),
@@ -46,13 +46,11 @@ namespace OmmBase.Utils
                 ProductId = item.ProductId,
                 StatusDesc = item.StatusDesc,
             };
-
-            return result;
         }
 
         public static MarketQuoteQ MdsMsgTypeMarketQuote2MarketQuoteDouble(MdsMsgTypeMarketQuote item)
         {
-            var result = new MarketQuoteQ(item.StatusDesc, item.Amount, item.OpenInterest,
+            return new MarketQuoteQ(item.StatusDesc, item.Amount, item.OpenInterest,
                 item.Volume, item.Timestamp, item.PrevClose / PRICE_MULTIPLIER_DOUBLE,
                 item.Last / PRICE_MULTIPLIER_DOUBLE, item.Low / PRICE_MULTIPLIER_DOUBLE,
                 item.High / PRICE_MULTIPLIER_DOUBLE, item.Open / PRICE_MULTIPLIER_DOUBLE,
@@ -63,19 +61,16 @@ namespace OmmBase.Utils
                 item.Bid4 / PRICE_MULTIPLIER_DOUBLE, item.BidSize4, item.Bid3 / PRICE_MULTIPLIER_DOUBLE,
                 item.BidSize3, item.Bid2 / PRICE_MULTIPLIER_DOUBLE, item.BidSize2,
                 item.Bid1 / PRICE_MULTIPLIER_DOUBLE, item.BidSize1, item.Time, item.Date, item.ProductId);
-
-            return result;
         }
 
         public static TopOfBookQ MdsMsgTypeTopOfBook2TopOfBookDouble(MdsMsgTypeTopOfBook item)
         {
-            var result = new TopOfBookQ(item.StatusDesc, item.TotalValueTraded, item.TotalVolumeTraded,
+            return new TopOfBookQ(item.StatusDesc, item.TotalValueTraded, item.TotalVolumeTraded,
                 item.OpenInterest, item.Timestamp, item.SettlePx / PRICE_MULTIPLIER_DOUBLE,
                 item.PrevClose / PRICE_MULTIPLIER_DOUBLE, item.Last / PRICE_MULTIPLIER_DOUBLE,
                 item.Low / PRICE_MULTIPLIER_DOUBLE, item.High / PRICE_MULTIPLIER_DOUBLE,
                 item.Open / PRICE_MULTIPLIER_DOUBLE, item.AskPx / PRICE_MULTIPLIER_DOUBLE, item.AskSize,
                 item.BidPx / PRICE_MULTIPLIER_DOUBLE, item.BidSize, item.Time, item.Date, item.ProductId);
-            return result;
         }
     }
 }

@@ -15,7 +15,7 @@ namespace OmmBase.Utils
         public static async ValueTask<List<NewSingleOrder>?> QueryOrders()
         {
             var restfulService = new QueryOrders();
-            var requestParams = new GetOrdersRequest((int)MyAccount.Instance.AccountLogonResponse.GroupId);
+            var requestParams = new GetOrdersRequest(MyAccount.Instance.AccountLogonResponse.GroupId);
 
             var response = await restfulService.GetRestfulContentAsync(requestParams);
 
@@ -31,7 +31,7 @@ namespace OmmBase.Utils
             QueryTrades()
         {
             var restfulService = new QueryTrades();
-            var requestParams = new GetTradesRequest((int)MyAccount.Instance.AccountLogonResponse.GroupId);
+            var requestParams = new GetTradesRequest(MyAccount.Instance.AccountLogonResponse.GroupId);
 
             var response = await restfulService.GetRestfulContentAsync(requestParams);
 
@@ -49,7 +49,7 @@ namespace OmmBase.Utils
             var restfulService = new QueryPortfoliosByGroupId();
             var requestParams = new QueryPortfoliosByGroupIdRequest
             {
-                groupId = (int)MyAccount.Instance.AccountLogonResponse.GroupId,
+                groupId = MyAccount.Instance.AccountLogonResponse.GroupId,
             };
 
             var response = await restfulService.GetRestfulContentAsync(requestParams);
@@ -66,7 +66,7 @@ namespace OmmBase.Utils
             GetVolCurveModel(OptionParameterDetail optionParameter, VolCurveType volCurveType)
         {
             var restfulService = new QueryVolModel();
-            var requestParams = new QueryVolModelRequest((int)MyAccount.Instance.AccountLogonResponse.GroupId,
+            var requestParams = new QueryVolModelRequest(MyAccount.Instance.AccountLogonResponse.GroupId,
                 optionParameter.ProductGroupName,
                 optionParameter.Month, (int)volCurveType);
             var response = await restfulService.GetRestfulContentAsync(requestParams);
@@ -85,7 +85,7 @@ namespace OmmBase.Utils
         {
             var restfulService = new QueryVols();
 
-            var requestParams = new QueryVolsRequest((int)MyAccount.Instance.AccountLogonResponse.GroupId, productGroup,
+            var requestParams = new QueryVolsRequest(MyAccount.Instance.AccountLogonResponse.GroupId, productGroup,
                 maturityDate,
                 model, modelParam);
 
@@ -103,7 +103,7 @@ namespace OmmBase.Utils
             QueryVolCurves(int maturityDate, string productGroup, VolCurveType volCurveType)
         {
             var restfulService = new QueryVolCurves();
-            var requestParams = new QueryVolCurvesRequest((int)MyAccount.Instance.AccountLogonResponse.GroupId,
+            var requestParams = new QueryVolCurvesRequest(MyAccount.Instance.AccountLogonResponse.GroupId,
                 volCurveType,
                 maturityDate, productGroup);
             var response = await restfulService.GetRestfulContentAsync(requestParams);

@@ -39,8 +39,7 @@ namespace OmmBase.Utils
         public static (List<RefData> symbols, RefData underlyings) GetProductIdStrikeOptionMappingFromUnderlying(string underlyingProductId, int maturity)
         {
             //Get underlying
-            var getUnderlying = StaticData.LastRefDataDict.TryGetValue(underlyingProductId, out var underlying);
-            if (!getUnderlying)
+            if (!StaticData.LastRefDataDict.TryGetValue(underlyingProductId, out var underlying))
             {
                 Log.Warn($"could not find the ref data of the product id:{underlyingProductId}");
                 return (null, null);
@@ -100,7 +99,6 @@ namespace OmmBase.Utils
             var productPrice = OptionParameterUtil.GetPriceFromPricingType(productGroupOptParam.PricingProduct, (PricingType)productGroupOptParam.PricingType, productGroupOptParam.Weight, productGroupOptParam.Multiplier);
 
             var ret = BuildMarketVolItemList(underlyingProductId, maturity);
-            var underlying = ret.options;
             var list = ret.marketVolItems;
             if (list == null)
                 return null;
@@ -116,7 +114,7 @@ namespace OmmBase.Utils
 
             var allFit = list.Where(c => c.PriceAndGreeks is PriceAndGreeks {Vol: > 0}).ToList();
 
-            var request = new MarketVolRequest
+            return new MarketVolRequest
             {
                 ExpDate = $"{year}-{month}-{day}",
                 FittingModel = fittingModel,
@@ -128,7 +126,6 @@ namespace OmmBase.Utils
                 Vols = allFit.Select(c => c.PriceAndGreeks.Vol).ToList(),
                 Greeks = allFit.Select(c => c.PriceAndGreeks).ToList()
             };
-            return request;
         }
 
         public class MarketVolItem
@@ -225,11 +222,9 @@ namespace OmmBase.Utils
             var finalPrice = OptionParameterUtil.GetPriceFromPricingType(priceQuote, (PricingType) productGroupOptParam.PricingType, productGroupOptParam.Weight, productGroupOptParam.Multiplier);
 
             //Filter the ATM way
-            symbols = symbols.Where(c =>
+            return symbols.Where(c =>
                 (c.callOrPut == 'P' && c.strikePx < finalPrice) ||
                 (c.callOrPut == 'C' && c.strikePx >= finalPrice)).ToList();
-
-            return symbols;
         }
     }
 }

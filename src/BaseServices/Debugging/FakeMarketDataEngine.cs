@@ -89,14 +89,13 @@ namespace OmmBase.BaseServices.Debugging
 
             var buySizes = Enumerable.Range(0, 5).Select(_ => _random.NextDouble() * buyRange + buyLowerLimit).Select(Convert.ToInt32).ToList();
             var sellSizes = Enumerable.Range(5, 5).Select(_ => _random.NextDouble() * sellRange + sellLowerLimit).Select(Convert.ToInt32).ToList();
-            var fakeMarket = new MarketQuoteQ(
+            return new MarketQuoteQ(
             "FAKE", Convert.ToInt64((buySizes.Sum() * randomPrice.Take(5).Sum()) + sellSizes.Sum() * randomPrice.Skip(5).Take(5).Sum()), item.openInterest, buySizes.Sum() + sellSizes.Sum(), DateTime.Now.ToFileTime(), item.prevClose,
                 (randomPrice[4] + randomPrice[5]) / 2, randomPrice[0] - _random.NextDouble(), randomPrice[9] + _random.NextDouble(),
                 randomPrice[0] + ((randomPrice[9] - randomPrice[0]) * _random.NextDouble()), randomPrice[9], sellSizes[4], randomPrice[8], sellSizes[3],
                 randomPrice[7], sellSizes[2], randomPrice[6], sellSizes[1], randomPrice[5], sellSizes[0], randomPrice[4], buySizes[4], randomPrice[3], buySizes[3],
                 randomPrice[2], buySizes[2], randomPrice[1], buySizes[1], randomPrice[0], buySizes[0], Convert.ToInt32(DateTime.Now.ToString("hhmmss")),
                 Convert.ToInt32(DateTime.Now.ToString("yyMMdd")), item.productId);
-            return fakeMarket; ;
         }
         private void Run()
         {
