@@ -213,8 +213,8 @@ namespace OmmBase.BaseServices
 
         private void EndSend(IAsyncResult result)
         {
-            var stream = (byte[]) result.AsyncState;
-            DebugMessage(_log, "sent bytes", stream);
+            var sentBytes = (byte[]) result.AsyncState;
+            DebugMessage(_log, "sent bytes", sentBytes);
         }
 
         public void Send(byte[] item)

@@ -333,7 +333,7 @@ namespace OmmBase.RunningEnv
         {
             var detail = OptionParameterUtil.GetUnderlyingByProductGroupNameAndMaturity(productGroup, maturity);
             if (detail == null) return (null, null);
-            var symbols = OptionParameterUtil.GetProductGroupNameWithMaturity(productGroup, maturity);
+            var symbols = OptionParameterUtil.GetSymbolsByProductGroupNameAndMaturity(productGroup, maturity);
             if (symbols == null) return (null, null);
             return (symbols.Select(c => StaticData.LastRefDataDict.TryGetValue(c, out var refData) ? refData : null).ToList(),
                 symbols.Select(c => MarketGreeks.TryGetValue(c, out var greeks) ? greeks : null).ToList());

@@ -83,7 +83,7 @@ namespace OmmBase.Utils
             return SymbolsToProductGroups.ContainsKey(symbolId) ? SymbolsToProductGroups[symbolId] : null;
         }
 
-        public static List<string> GetProductGroupNameWithMaturity(string productName, int maturity)
+        public static List<string> GetSymbolsByProductGroupNameAndMaturity(string productName, int maturity)
         {
             if (!ProductGroupMaturityToSymbols.ContainsKey(productName))
                 return null;
