@@ -289,7 +289,7 @@ namespace OmmBase.RunningEnv
             _log.Debug($"Adding Portfolio id: {item.portfolioId}");
             if (item.positions != null && item.positions.Count > 0)
             {
-                _log.Debug($"portfolio object including the posotions, adding now...");
+                _log.Debug("portfolio object including the posotions, adding now...");
                 foreach (KeyValuePair<string, Position> t in item.positions)
                 {
                     AddOrUpdatePositionIntoCache(t.Value);

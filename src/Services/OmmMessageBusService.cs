@@ -54,7 +54,7 @@ namespace OmmBase.Services
 
         private void BackgroundMessageTask()
         {
-            System.Threading.Thread.CurrentThread.Name = $"BackgroundMessageTask";
+            System.Threading.Thread.CurrentThread.Name = "BackgroundMessageTask";
 
             while (true)
             {

@@ -29,7 +29,7 @@ namespace OmmBase.Services
             var applicationStopWorking = 100000000;
             var messageBusLength = 1000000; // bus message queue
 
-            System.Threading.Thread.CurrentThread.Name = $"Queue Health Checks";
+            System.Threading.Thread.CurrentThread.Name = "Queue Health Checks";
             while (true)
             {
                 System.Threading.Thread.Sleep(2000);
@@ -101,7 +101,7 @@ namespace OmmBase.Services
 
         private static void RunLogCache()
         {
-            System.Threading.Thread.CurrentThread.Name = $"Log Cache _queue Task";
+            System.Threading.Thread.CurrentThread.Name = "Log Cache _queue Task";
 
             while (true)
             {

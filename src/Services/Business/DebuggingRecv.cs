@@ -24,11 +24,11 @@ namespace OmmBase.Services.Business
         {
             if (Enum.TryParse<OmmProtocol.MessageTypeEnum>(e.OmmProtocol.MessageType.ToString(), out var eventCode))
             {
-                _log.Debug($"Got message: " + eventCode);
+                _log.Debug("Got message: " + eventCode);
             }
             else
             {
-                _log.Debug($"Got unknown message: " + e.OmmProtocol.MessageType.ToString());
+                _log.Debug("Got unknown message: " + e.OmmProtocol.MessageType.ToString());
             }
         }
 
