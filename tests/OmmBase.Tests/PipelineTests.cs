@@ -8,6 +8,7 @@ using OmmBase.Models;
 using OmmBase.RunningEnv;
 using OmmBase.Services;
 using OmmBase.Utils;
+using OmmModels.Models.Customized;
 using Xunit;
 
 namespace OmmBase.Tests
@@ -120,6 +121,8 @@ namespace OmmBase.Tests
                 engine.Start();
                 Assert.True(ClientSwitches.FakeMarketEngine);
                 await StubServerFixture.WaitFor(() => MarketDataCache.GetQuote("GFK2-C-4000")?.StatusDesc == "FAKE");
+                var fake = MarketDataCache.GetQuote("GFK2-C-4000");
+                Assert.Equal(DateTime.FromFileTime(fake.Timestamp).Hour, fake.Time / 10000);
 
                 OmmMessageBusService.Instance.InsertMessage(real);
                 await StubServerFixture.WaitFor(() => processed != null);
@@ -136,6 +139,18 @@ namespace OmmBase.Tests
             var last = MarketDataCache.GetQuote("GFK2-C-4000");
             await Task.Delay(2000);
             Assert.Same(last, MarketDataCache.GetQuote("GFK2-C-4000"));
+
+            // a start right after a stop, while the stopped loop still sleeps, leaves one loop running
+            var quotes = 0;
+            void OnQuote(object sender, MarketQuoteQ e) => quotes += e.ProductId == "GFK2-C-4000" ? 1 : 0;
+            engine.Start();
+            engine.Stop();
+            engine.Start();
+            OmmMessageBusService.Instance.QuoteArrived += OnQuote;
+            await Task.Delay(3000);
+            OmmMessageBusService.Instance.QuoteArrived -= OnQuote;
+            engine.Stop();
+            Assert.InRange(quotes, 1, 3);
         }
 
         [Fact]

@@ -94,7 +94,7 @@ namespace OmmBase.BaseServices.Debugging
                 (randomPrice[4] + randomPrice[5]) / 2, randomPrice[0] - _random.NextDouble(), randomPrice[9] + _random.NextDouble(),
                 randomPrice[0] + ((randomPrice[9] - randomPrice[0]) * _random.NextDouble()), randomPrice[9], sellSizes[4], randomPrice[8], sellSizes[3],
                 randomPrice[7], sellSizes[2], randomPrice[6], sellSizes[1], randomPrice[5], sellSizes[0], randomPrice[4], buySizes[4], randomPrice[3], buySizes[3],
-                randomPrice[2], buySizes[2], randomPrice[1], buySizes[1], randomPrice[0], buySizes[0], Convert.ToInt32(DateTime.Now.ToString("hhmmss")),
+                randomPrice[2], buySizes[2], randomPrice[1], buySizes[1], randomPrice[0], buySizes[0], Convert.ToInt32(DateTime.Now.ToString("HHmmss")),
                 Convert.ToInt32(DateTime.Now.ToString("yyMMdd")), item.productId);
         }
         private void Run()
@@ -107,7 +107,7 @@ namespace OmmBase.BaseServices.Debugging
                 Thread.Sleep(1000);
                 while (true)
                 {
-                    if (!RunningEnv.ClientSwitches.FakeMarketEngine)
+                    if (!RunningEnv.ClientSwitches.FakeMarketEngine || Task.CurrentId != _runningThread.Id)
                     {
                         _log.Warn("Fake market engine stopped!");
                         return;
