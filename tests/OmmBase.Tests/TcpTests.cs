@@ -75,9 +75,14 @@ namespace OmmBase.Tests
                 OmmTcpCommService.Instance.LoginTradingAccount("acc1", "pw", "b1", AcctIdSourceEnum.Ctp);
                 await StubServerFixture.WaitFor(() => responses == 1);
 
-                // a new connection logs the trading account on again
+                // a dropped connection, once reconnected, logs the trading account on again
+                OmmTcpCommService.Instance.OmmTcp.TcpClientCore.Close();
+                await StubServerFixture.WaitFor(() => responses == 2, 30);
+
+                // a new login, e.g. as another user, does not
                 Assert.True(await MyAccount.Instance.LoginAsync(StubServerFixture.Group, StubServerFixture.User, StubServerFixture.Password));
-                await StubServerFixture.WaitFor(() => responses == 2);
+                await Task.Delay(3000);
+                Assert.Equal(2, responses);
             }
             finally
             {

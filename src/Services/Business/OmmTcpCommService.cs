@@ -86,6 +86,7 @@ namespace OmmBase.Services.Business
         {
             LastSessionStatus = null;
             _lastLogon = null;
+            _lastTradingAccountLogon = null;
             IsLogined = -1;
         }
 
