@@ -94,8 +94,6 @@ namespace OmmBase.BaseServices
             }
 
             IsConnect = false;
-            _cancellationTokenSource = new CancellationTokenSource();
-            ct = _cancellationTokenSource.Token;
         }
 
         private void CleanTcpQueue()
@@ -111,6 +109,11 @@ namespace OmmBase.BaseServices
         {
             _log.Info("Connecting to server....");
             _localIpAndPortCache = serverIpAndPort;
+            if (_cancellationTokenSource.IsCancellationRequested)
+            {
+                _cancellationTokenSource = new CancellationTokenSource();
+                ct = _cancellationTokenSource.Token;
+            }
             IsConnect = false;
             TcpClientCore = new TcpClient(serverIpAndPort.IpAddress, serverIpAndPort.Port);
             TcpClientCore.NoDelay = true;
@@ -214,7 +217,16 @@ namespace OmmBase.BaseServices
         private void EndSend(IAsyncResult result)
         {
             var sentBytes = (byte[]) result.AsyncState;
-            DebugMessage(_log, "sent bytes", sentBytes);
+            try
+            {
+                TcpClientCore.GetStream().EndWrite(result);
+                DebugMessage(_log, "sent bytes", sentBytes);
+            }
+            catch (Exception e)
+            {
+                _log.Error(e, "TCP sending failed!");
+                DebugMessage(_log, "TCP sending failed bytes", sentBytes);
+            }
         }
 
         public void Send(byte[] item)
@@ -374,6 +386,11 @@ namespace OmmBase.BaseServices
                                 while (read != OmmProtocolLength.PacketHeader)
                                 {
                                     var readNow = netStream.Read(data, read, OmmProtocolLength.PacketHeader - read);
+                                    if (readNow == 0)
+                                    {
+                                        IsConnect = false;
+                                        throw new EndOfStreamException("The server closed the connection in the middle of a message.");
+                                    }
                                     read += readNow;
                                 }
 
@@ -405,6 +422,11 @@ namespace OmmBase.BaseServices
                             while (read != length)
                             {
                                 var readNow = netStream.Read(data, read, length - read);
+                                if (readNow == 0)
+                                {
+                                    IsConnect = false;
+                                    throw new EndOfStreamException("The server closed the connection in the middle of a message.");
+                                }
                                 read += readNow;
                                 if (ct.IsCancellationRequested)
                                 {
@@ -509,6 +531,8 @@ namespace OmmBase.BaseServices
                             Thread.Sleep(1000);
                         }
                     }
+                    else
+                        Thread.Sleep(1000);
                 }
                 catch (Exception e)
                 {
@@ -599,7 +623,7 @@ namespace OmmBase.BaseServices
         {
             var pos = 0;
             var result = new List<byte[]>();
-            while (data[pos] == 2)
+            while (pos < data.Length && data[pos] == 2)
             {
                 var tarLen = data[pos + 1] + (data[pos + 2] << 8); //buffer's length
                 if (pos + tarLen > data.Length)

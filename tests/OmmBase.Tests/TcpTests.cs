@@ -117,6 +117,40 @@ namespace OmmBase.Tests
         }
 
         [Fact]
+        public async Task AConnectionClosedMidHeaderOrByDisconnectStaysClosed()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var address = new ServerIpAndPort {IpAddress = "127.0.0.1", Port = ((IPEndPoint) listener.LocalEndpoint).Port};
+            var tcp = new OmmTcpService();
+            var disconnected = false;
+            tcp.Disconnected += (_, _) => disconnected = true;
+            try
+            {
+                tcp.Initialize(address);
+                using (var server = await listener.AcceptTcpClientAsync())
+                {
+                    var heartBeat = new OmmProtocol {StartOfMessage = 2, MessageLength = 32, MessageType = (byte) MessageTypeEnum.HeartBeat}.BuildBaseProtocolBytes();
+                    await server.GetStream().WriteAsync(heartBeat.AsMemory(0, 10));
+                }
+                await StubServerFixture.WaitFor(() => disconnected, 5);
+
+                // the reconnecting worker, asleep at the Disconnect, does not connect again
+                tcp.EnableAutoReconnect = true;
+                tcp.Initialize(address);
+                using var connected = await listener.AcceptTcpClientAsync();
+                tcp.Disconnect();
+                var again = listener.AcceptTcpClientAsync();
+                Assert.NotSame(again, await Task.WhenAny(again, Task.Delay(12000)));
+            }
+            finally
+            {
+                tcp.Disconnect(true);
+                listener.Stop();
+            }
+        }
+
+        [Fact]
         public async Task MarketDataReachesTheCaches()
         {
             ClientSwitches.FakeMarketEngine = false;
